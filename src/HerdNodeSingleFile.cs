@@ -1,0 +1,10 @@
+using UnityEngine;
+
+/// <summary>
+/// Neighbour links for single-file order.
+/// </summary>
+public class HerdNodeSingleFile {
+
+	public HerdNode Next;
+	public HerdNode Previous;
+}
