@@ -55,8 +55,8 @@ public class AttackDrive : MonoBehaviour {
 				}
 				
 				if(_spriteAnimator != null) {
-					_spriteAnimator.Play((int)AnimId.SWORD_ATTACK, true);
-					SoundManager.PlaySound((int)API.SOUND.SWORD);
+					_spriteAnimator.Play((int)SpriteAnimator.ANIMATION_STATE.ATTACK, true);
+					SoundManager.PlaySound(6);
 					_state = STATE.ATTACKING;
 				}
 			}
@@ -130,7 +130,7 @@ public class AttackDrive : MonoBehaviour {
 			_attack = true;
 			_newTarget = other.gameObject;
 		}
-		if(layer == (int)ixrito.GameObject.LAYER.DESTRUCT) {
+		if(layer == Ixrito.CellEngine.SETTINGS.DESTROYAGENT_LAYER) {
 			// Touching the destruct layer removes the whole parent object.
 			Destroy(this.transform.parent.gameObject);
 		}

@@ -9,7 +9,8 @@ public class AttackMode : MonoBehaviour {
 		/// order.
 		/// </summary>
 		NONE,
-		CLAW
+		CLAW,
+		SEEK
 	}
 	public AttackMode.MODE Mode;
 

@@ -726,7 +726,7 @@ public class Cell : CellBase
             {
                 MoneyBlocks.AddBlocks(1);
                 other.Die();
-            } else if (other._function == CellShapeList.FUNCTION.FOOD && other._mass > _mass * _eatPercentage)
+            } else if (other._function == CellShapeList.FUNCTION.EAT && other._mass > _mass * _eatPercentage)
             {
                 Eaten = true;
                 Die();

@@ -277,7 +277,7 @@ public class CellAI : MonoBehaviour
                     _attacking = false;
                 }
             }
-            else if (_attackMode.Mode == AttackMode.MODE.NORMAL)
+            else if (_attackMode.Mode == AttackMode.MODE.SWORD)
             {
                 if (_attacking)
                 {
@@ -617,7 +617,7 @@ public class CellAI : MonoBehaviour
     //-------------------------------------------------------------------
     public void SetRandomShape( CellShapeList.SHAPE_SET shapeSet )
     {
-        _cell.SetRandomShape( shapeSet );
+        _cell.SetRandomShape( shapeSet, 0 );
     }
     //-------------------------------------------------------------------
     public void SetShapeSet( CellShapeList.SHAPE_SET set )

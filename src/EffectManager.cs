@@ -104,7 +104,7 @@ public class EffectManager : MonoBehaviour
 	/// <summary>
 	/// Silently ignored until the manager has run its first Update.
 	/// </summary>
-	public static void RequestSpawn( EFFECT effect, Vector3 position, Transform parent )
+	public static void RequestSpawn( EFFECT effect, Vector3 position, Transform parent = null )
 	{
 		if( _instance != null )
 		{

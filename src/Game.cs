@@ -3,7 +3,6 @@ using UnityEngine;
 using Ixrito.UI;
 using Ixrito.Core;
 using Ixrito.Core.Timers;
-using Ixrito.Core.Spatial;
 using Ixrito.Animation;
 
 using UnityEngine.Advertisements;

@@ -28,14 +28,14 @@ public class ReincarnationList {
 		}
 		
 		i=0 ;
-		ReincarnatedShape[i][(int)CellShapeList.SHAPE.PIG_ZOMBIE] = CellShapeList.SHAPE.ZOMBIE_1_2 ;
+		ReincarnatedShape[i][(int)CellShapeList.SHAPE.PIRATE_1] = CellShapeList.SHAPE.ZOMBIE_1_2 ;
 		ReincarnatedShape[i][(int)CellShapeList.SHAPE.PIRATE_1_SWORD] = CellShapeList.SHAPE.ZOMBIE_1_3 ;
-		ReincarnatedShape[i][(int)CellShapeList.SHAPE.DEVIL_1_SWORD] = CellShapeList.SHAPE.ZOMBIE_1_4 ;
-		ReincarnatedShape[i][(int)CellShapeList.SHAPE.GUN] = CellShapeList.SHAPE.ZOMBIE_1_1 ;
-		ReincarnatedShape[i][(int)CellShapeList.SHAPE.TENTAPUS] = CellShapeList.SHAPE.ZOMBIE_1_9 ;
-		ReincarnatedShape[i][(int)CellShapeList.SHAPE.ZOMBIE_DEVIL_1] = CellShapeList.SHAPE.ZOMBIE_1_6 ;
-		ReincarnatedShape[i][(int)CellShapeList.SHAPE.FIREWORK] = CellShapeList.SHAPE.ZOMBIE_1_7 ;
-		ReincarnatedShape[i][(int)CellShapeList.SHAPE.DEVIL_2_DUMMY] = CellShapeList.SHAPE.ZOMBIE_1_8 ;
-		ReincarnatedShape[i][(int)CellShapeList.SHAPE.DEVIL_1_DUMMY] = CellShapeList.SHAPE.ZOMBIE_1_5 ;
+		ReincarnatedShape[i][(int)CellShapeList.SHAPE.PIRATE_2_SWORD] = CellShapeList.SHAPE.ZOMBIE_1_4 ;
+		ReincarnatedShape[i][(int)CellShapeList.SHAPE.PIRATE_3_GUN] = CellShapeList.SHAPE.ZOMBIE_1_1 ;
+		ReincarnatedShape[i][(int)CellShapeList.SHAPE.PIRATE_6_GUN] = CellShapeList.SHAPE.ZOMBIE_1_9 ;
+		ReincarnatedShape[i][(int)CellShapeList.SHAPE.PIRATE_5_SWORD] = CellShapeList.SHAPE.ZOMBIE_1_6 ;
+		ReincarnatedShape[i][(int)CellShapeList.SHAPE.PIRATE_4] = CellShapeList.SHAPE.ZOMBIE_1_7 ;
+		ReincarnatedShape[i][(int)CellShapeList.SHAPE.PIRATE_5] = CellShapeList.SHAPE.ZOMBIE_1_8 ;
+		ReincarnatedShape[i][(int)CellShapeList.SHAPE.PIRATE_2] = CellShapeList.SHAPE.ZOMBIE_1_5 ;
 	}
 }

@@ -20,6 +20,7 @@ namespace Ixrito.Animation {
 		SpriteRenderer _renderer;
 
 		enum STATE {LIMBO,IDLE,PLAYING};
+		public enum ANIMATION_STATE { INERT, ALIVE, ATTACK, DIE }
 		STATE _state;
 
 		int _eventFrame = -1;
