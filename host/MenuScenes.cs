@@ -6,7 +6,7 @@ using Ixrito.Language;
 
 public static class MenuScenes
 {
-	public const int SKINS = 5;
+	const int SKINS = 5;
 
 	public static void Register()
 	{
@@ -39,10 +39,11 @@ public static class MenuScenes
 		for (int i = 0; i < SKINS; i++)
 		{
 			Touch button = Build.Button("SkinButton" + i, cells, -6f + 3f * i, 0.5f, i, 2.5f, 2.5f);
+			// The cost sits on the lock, so it goes with it.
+			GameObject locked = Build.Label("LockedText" + i, button.gameObject, 0f, 0.8f, "LOCKED").gameObject;
 			skinButtons[i] = Build.Add<SkinButton>(button.gameObject, "SkinIndex", i, "_button", button,
 				"_startText", Build.Label("StartText" + i, button.gameObject, 0f, 0.8f, "START").gameObject,
-				"_lockedText", Build.Label("LockedText" + i, button.gameObject, 0f, 0.8f, "LOCKED").gameObject,
-				"_cost", Build.Number("Cost" + i, button.gameObject, 0f, -0.8f));
+				"_lockedText", locked, "_cost", Build.Number("Cost" + i, locked, 0f, -1.6f));
 		}
 		GameObject goldOffer = Build.Obj("GoldOffer", menu);
 		goldOffer.SetActive(false);

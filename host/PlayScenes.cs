@@ -35,7 +35,8 @@ public static class PlayScenes
 		GameObject player = Build.Obj("Player");
 		Build.Add<Herd>(player, "_spawnPoint", Build.Obj("SpawnPoint", player, 3.5f, 0f).transform);
 		Player playerComponent = Build.Add<Player>(player, "_tracker", tracker);
-		Build.Add<Fence>(Build.Obj("Fence", null, 0f, -4.5f), "_player", playerComponent, "_animator", Build.Add<Animator>(Build.Obj("FenceArt")));
+		GameObject fence = Build.Obj("Fence", null, 0f, -4.5f);
+		Build.Add<Fence>(fence, "_player", playerComponent, "_animator", Build.Add<Animator>(fence));
 
 		Build.Add<Leaderboards>(Build.Obj("Leaderboards"));
 		Build.Add<SpriteAnimationManager>(Build.Obj("SpriteAnimationManager"));
@@ -203,7 +204,6 @@ public static class PlayScenes
 	/// </summary>
 	static void Editor()
 	{
-		Build.MainCamera();
 		Build.Add<LevelEditor>(Build.Obj("LevelEditor"), "_levelToLoad", 2, "_level", new Level[] {
 			Level(5, 1, 3, HAZARD.INTRO_1, Part(0, 0, 0.7f, 0.6f, 0.5f, 0.5f, 0.5f), Part(1, 1, 0.3f, 0.4f, 0.5f, 0.5f, 0.5f)),
 			Level(8, 2, 4, HAZARD.INTRO_2, Part(0, 0, 0.5f, 0.4f, 0.4f, 0.3f, 0.3f), Part(1, 1, 0.3f, 0.3f, 0.3f, 0.3f, 0.3f), Part(0, 2, 0.2f, 0.3f, 0.3f, 0.4f, 0.4f)),

@@ -94,7 +94,7 @@ public static class Prefabs
 	/// A cell's look: a sprite, its animator (zombies idle, walk, attack, die; pirates idle, walk, attack, die, still, swim;
 	/// animals idle, walk, die) and a trigger whose contacts CellShape passes to the Cell.
 	/// </summary>
-	static GameObject Shape(string name)
+	public static GameObject Shape(string name)
 	{
 		GameObject go = Build.Obj(name);
 		Build.Add<SpriteRenderer>(go).sprite = Blank(name);
@@ -130,7 +130,7 @@ public static class Prefabs
 	}
 
 	/// <summary>A herd zombie: it follows its node's target (HerdInstinct) with a little wander.</summary>
-	static GameObject Zombie()
+	public static GameObject Zombie()
 	{
 		GameObject go = CellObject("ZombieCell", CellShapeList.FUNCTION.HERD, CellShapeList.SHAPE_SET.ZOMBIE, CellShapeList.SHAPE.ZOMBIE_1_1);
 		WanderAroundPoint wander = Build.Add<WanderAroundPoint>(go);
@@ -148,7 +148,7 @@ public static class Prefabs
 	}
 
 	/// <summary>A plain pirate (the fighting parts come with its shape and weapons): woken at once, in the convertible group.</summary>
-	static GameObject Pirate()
+	public static GameObject Pirate()
 	{
 		GameObject go = CellObject("Pirate", CellShapeList.FUNCTION.NONE, CellShapeList.SHAPE_SET.PIRATE, CellShapeList.SHAPE.PIRATE_1_SWORD);
 		Cell cell = go.GetComponent<Cell>();
@@ -163,7 +163,7 @@ public static class Prefabs
 	}
 
 	/// <summary>A chicken (half become pigs when spawned) that wanders with the ground; food for the herd.</summary>
-	static GameObject Animal()
+	public static GameObject Animal()
 	{
 		GameObject go = CellObject("Animal", CellShapeList.FUNCTION.NONE, CellShapeList.SHAPE_SET.ZOMBIE, CellShapeList.SHAPE.CHICKEN);
 		Cell cell = go.GetComponent<Cell>();
@@ -174,7 +174,7 @@ public static class Prefabs
 	}
 
 	/// <summary>A piece of ground that the BackgroundScroller lays on a tile and moves along.</summary>
-	static GameObject Piece(string name)
+	public static GameObject Piece(string name)
 	{
 		GameObject go = Build.Obj(name);
 		Build.Add<EnvironmentObject>(go);

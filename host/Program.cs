@@ -126,14 +126,15 @@ public static class Program
 		if (mesh != null)
 			return mesh.text;
 		Text text = go.GetComponent<Text>();
-		if (text != null)
+		if (text != null && text.enabled)
 			return text.text;
 		InputField field = go.GetComponent<InputField>();
 		if (field != null)
 			return field.text;
 		Ixrito.UI.SpriteNumber number = go.GetComponent<Ixrito.UI.SpriteNumber>();
 		if (number != null)
-			return typeof(Ixrito.UI.SpriteNumber).GetField("_number", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(number).ToString();
+			return typeof(Ixrito.UI.SpriteNumber).GetField("_number", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(number)
+				+ (number.Colour.Equals(Color.red) ? " (red)" : number.Colour.Equals(Color.yellow) ? " (yellow)" : "");
 		return null;
 	}
 

@@ -34,18 +34,16 @@ public static class ToolScenes
 		Build.Add<ShowTweak>(Build.Obj("ShowTweak"), "_tweakings", tweakings);
 	}
 
-	/// <summary>A spawned cell: its Cell rolls a shape of its function from the spawner's set; money boxes and splitters keep quiet.</summary>
+	/// <summary>A spawned cell, awake at once: its Cell rolls a shape of its function from the spawner's set; money boxes and splitters keep quiet.</summary>
 	static GameObject AICell(string name, CellShapeList.FUNCTION function, float chanceToBeMute)
 	{
-		GameObject go = Build.Obj(name);
-		Build.Add<Rigidbody2D>(go).gravityScale = 0f;
-		Build.Add<CircleCollider2D>(go).isTrigger = true;
-		Build.Add<CellShape>(go);
-		GameObject bubble = Build.Obj("Bubble", go, 0f, 1f);
-		TextMesh text = Build.Add<TextMesh>(bubble);
-		bubble.SetActive(false);
-		Taunt taunt = Build.Add<Taunt>(Build.Obj("Taunt", go), "_bubble", bubble, "_text", text, "_mode", Taunt.MODE.PIRATE, "_chanceToBeMute", chanceToBeMute);
-		Cell cell = Build.Add<Cell>(go, "_function", function, "_randomShape", true, "_taunt", taunt);
+		GameObject go = Prefabs.CellObject(name, function, CellShapeList.SHAPE_SET.PIRATE, CellShapeList.SHAPE.CIRCLE);
+		Cell cell = go.GetComponent<Cell>();
+		Taunt taunt = Prefabs.Taunt(go, "Taunt", Taunt.MODE.PIRATE);
+		Build.Set(taunt, "_chanceToBeMute", chanceToBeMute);
+		Build.Set(cell, "WakeOnStart", true);
+		Build.Set(cell, "_randomShape", true);
+		Build.Set(cell, "_taunt", taunt);
 		Build.Add<CellAI>(go, "_cell", cell);
 		return go;
 	}
@@ -62,11 +60,9 @@ public static class ToolScenes
 
 	static void ControlTest()
 	{
-		GameObject go = Build.Obj("Cell");
-		Build.Add<Rigidbody2D>(go).gravityScale = 0f;
-		Build.Add<CircleCollider2D>(go).isTrigger = true;
-		Build.Add<CellShape>(go);
-		Build.Add<ControlTweak>(Build.Obj("ControlTweak"), "_cell", Build.Add<Cell>(go),
+		Cell cell = Prefabs.CellObject("Cell", CellShapeList.FUNCTION.EAT, CellShapeList.SHAPE_SET.ZOMBIE, CellShapeList.SHAPE.ZOMBIE_1_1).GetComponent<Cell>();
+		Build.Set(cell, "WakeOnStart", true);
+		Build.Add<ControlTweak>(Build.Obj("ControlTweak"), "_cell", cell,
 			"_massSlider", Build.Add<Slider>(Build.Obj("MassSlider")), "_massText", Build.Add<Text>(Build.Obj("MassText")),
 			"_riseMassSlider", Build.Add<Slider>(Build.Obj("RiseMassSlider")), "_riseMassText", Build.Add<Text>(Build.Obj("RiseMassText")),
 			"_fallMassSlider", Build.Add<Slider>(Build.Obj("FallMassSlider")), "_fallMassText", Build.Add<Text>(Build.Obj("FallMassText")),
@@ -94,8 +90,9 @@ public static class ToolScenes
 	}
 
 	/// <summary>
-	/// The screen helpers, each doing its part: an orbiter turned by the Rotator crosses the triggers of TriggerTest,
-	/// of IgnoredTrigger (which the CollisionIgnorer keeps it from touching) and of TestAnimationSetter's two CellColliders.
+	/// The screen helpers, each doing its part. An orbiter that the Rotator turns once in 4 s passes, a quarter turn apart,
+	/// TriggerTest, then TestAnimationSetter's two CellColliders, the second beside IgnoredTrigger, which the CollisionIgnorer
+	/// keeps it from touching.
 	/// </summary>
 	static void Helpers()
 	{
@@ -128,7 +125,7 @@ public static class ToolScenes
 		Build.Add<TriggerTest>(ignored);
 		Build.Add<CollisionIgnorer>(Build.Obj("CollisionIgnorer"), "_colliderA", sphere, "_colliderB", ignored.GetComponent<BoxCollider>());
 		Build.Add<TestAnimationSetter>(Build.Obj("TestAnimationSetter"), "_animator", Build.Add<Animator>(Build.Obj("Animator")),
-			"_coll", CellTrigger("Coll", -2f), "_coll2", CellTrigger("Coll2", 2f), "_attack", true);
+			"_coll", CellTrigger("Coll", -2f, 0f), "_coll2", CellTrigger("Coll2", 0f, -2f), "_attack", true);
 	}
 
 	static InputField Field(string name)
@@ -152,9 +149,9 @@ public static class ToolScenes
 		return go;
 	}
 
-	static CellCollider CellTrigger(string name, float x)
+	static CellCollider CellTrigger(string name, float x, float y)
 	{
-		GameObject go = Build.Obj(name, null, x, 0f);
+		GameObject go = Build.Obj(name, null, x, y);
 		BoxCollider2D box = Build.Add<BoxCollider2D>(go);
 		box.size = new Vector2(0.2f, 0.2f);
 		box.isTrigger = true;
