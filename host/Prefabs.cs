@@ -113,8 +113,10 @@ public static class Prefabs
 			animations = new string[] { name + "Idle", name + "Walk", name + "Die" };
 		else if (name == "Fire")
 			animations = new string[] { "Campfire" };
+		// Zombies walk (and the fire burns) from the start: the intros only ever stop their zombie.
 		if (animations != null)
-			Build.Add<SpriteAnimator>(go, "Animations", Array.ConvertAll(animations, Id), "AutoPlay", name == "Fire");
+			Build.Add<SpriteAnimator>(go, "Animations", Array.ConvertAll(animations, Id), "AutoPlay", name == "Fire" || name.StartsWith("Zombie"),
+				"AutoPlayAnimation", name == "Fire" ? 0 : 1);
 		return go;
 	}
 

@@ -41,6 +41,8 @@ public static class ToolScenes
 		Cell cell = go.GetComponent<Cell>();
 		Taunt taunt = Prefabs.Taunt(go, "Taunt", Taunt.MODE.PIRATE);
 		Build.Set(taunt, "_chanceToBeMute", chanceToBeMute);
+		// A muted taunt never hides its bubble, so it starts hidden.
+		taunt.GetComponentInChildren<TextMesh>().gameObject.SetActive(false);
 		Build.Set(cell, "WakeOnStart", true);
 		Build.Set(cell, "_randomShape", true);
 		Build.Set(cell, "_taunt", taunt);

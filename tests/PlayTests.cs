@@ -10,7 +10,7 @@ using HAZARD = Hazards.HAZARD;
 public class PlayTests
 {
 	/// <summary>The level scene at a level, with the skin and herd the loadout would give, run up to the intro's start.</summary>
-	static string Level(int level, int herd = 1)
+	static void Level(int level, int herd = 1)
 	{
 		Play.Start();
 		UnityEngine.Random.seed = 1;
@@ -19,7 +19,7 @@ public class PlayTests
 		Player.Shape = CellShapeList.SHAPE.ZOMBIE_1_1;
 		LevelManager.SetLevel(level);
 		Engine.LoadSceneNow(PlayScenes.PIRATEBAY);
-		return Play.Do("wait 7");
+		Play.Do("wait 7");
 	}
 
 	static Vector3 At(string name)
@@ -37,6 +37,7 @@ public class PlayTests
 	{
 		Play.Start();
 		Loadout.Skin = 0;
+		Player.Shape = CellShapeList.SHAPE.ZOMBIE_1_3;
 		LevelManager.SetLevel(0);
 		Engine.LoadSceneNow(PlayScenes.PIRATEBAY);
 		Play.Do("wait 2");
@@ -52,7 +53,8 @@ public class PlayTests
 		Assert.Equal("Sand", Engine.Find("Tiles0").GetComponent<SpriteRenderer>().sprite.name);
 		Assert.NotNull(Engine.Find("IntroAnimation1(Clone)"));
 		Assert.Equal(1, Engine.Find("Player").GetComponent<Herd>().Size);
-		Assert.Equal(CellShapeList.SHAPE.ZOMBIE_1_1, Engine.Find("Zombie0").GetComponent<Cell>().GetShape());
+		Assert.Equal(CellShapeList.SHAPE.ZOMBIE_1_3, Engine.Find("Zombie0").GetComponent<Cell>().GetShape());
+		Assert.NotNull(Engine.Find("Zombie1_3(Clone)"));
 	}
 
 	[Fact]
@@ -108,23 +110,27 @@ public class PlayTests
 	}
 
 	[Fact]
-	public void J13TheIntroZombieWalksWithTheChosenSkinsLoopingAnimation()
+	public void J13TheLeaderWalksWithTheChosenSkinsLoopingAnimation()
 	{
 		Play.Start();
 		Loadout.Skin = 1;
 		try
 		{
-			LevelManager.SetLevel(1);
 			Player.Shape = CellShapeList.SHAPE.ZOMBIE_1_1;
+			LevelManager.SetLevel(0);
 			Engine.LoadSceneNow(PlayScenes.PIRATEBAY);
-			Assert.Contains("Start animation", Play.Do("wait 7"));
-			SpriteRenderer look = Engine.Find("IntroAnimation2(Clone)").GetComponentInChildren<SpriteAnimator>().GetComponent<SpriteRenderer>();
-			string first = look.sprite.name;
-			Assert.StartsWith("Zombie2_1/Zombie1_1Walk", first);
-			Play.Do("wait 0.1");
-			Assert.NotEqual(first, look.sprite.name);
-			Play.Do("wait 0.1");
-			Assert.Equal(first, look.sprite.name);
+			Play.Do("wait 7\ntap SkipButton\nframes 2");
+			SpriteRenderer look = Engine.Find("Zombie0").GetComponentInChildren<SpriteAnimator>().GetComponent<SpriteRenderer>();
+			string last = look.sprite.name;
+			int changes = 0;
+			for (int i = 0; i < 50; i++)
+			{
+				Play.Do("frames 1");
+				Assert.StartsWith("Zombie2_1/Zombie1_1Walk", look.sprite.name);
+				changes += look.sprite.name != last ? 1 : 0;
+				last = look.sprite.name;
+			}
+			Assert.InRange(changes, 9, 11);
 		}
 		finally
 		{
@@ -347,6 +353,7 @@ public class PlayTests
 	public void SpriteAnimatorLoopsReturnsToThePreviousAnimationAndReportsDoneAndEvents()
 	{
 		Play.Start();
+		SpriteAnimationManager.OverrideAnimation(SkinAnimationSets._animationID, SkinAnimationSets._prefabStrings[0]);
 		GameObject manager = new GameObject("SpriteAnimationManager");
 		manager.AddComponent<SpriteAnimationManager>().AnimationSet = new ANIMATION_ID[] {
 			ANIMATION_ID.ZOMBIE1_1_WALK, ANIMATION_ID.ZOMBIE1_1_ATTACK, ANIMATION_ID.ZOMBIE1_1_DIE };

@@ -101,6 +101,8 @@ public class ToolTests : System.IDisposable
 	[Fact]
 	public void PrototypeSendsMovingCellsAndTheTweakPanelLoadsReloadsAndQuits()
 	{
+		// The prototype has no scrolling ground; a level played before may have left its speed.
+		EnvironmentSettings.Speed = 0f;
 		Play.Start("prototype");
 		Play.Do("frames 1\ncall CellSpawner Go\nwait 2");
 		CellAI[] cells = Engine.Objects.Select(o => o.GetComponent<CellAI>()).Where(c => c != null).ToArray();

@@ -22,6 +22,8 @@ namespace Ixrito.CellEngine
 		{
 			if (ShapeObject != null)
 			{
+				// Hidden at once, since Destroy waits for the frame's end and the cell looks up the new shape's parts now.
+				ShapeObject.SetActive(false);
 				Destroy(ShapeObject);
 			}
 			ShapeObject = Instantiate(Resources.Load(PrefabString), transform.position, Quaternion.identity) as GameObject;
