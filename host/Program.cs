@@ -78,11 +78,21 @@ public static class Program
 			Engine.Step();
 			break;
 		case "call":
-			Call(Named(arg), words[2], words.Length > 3 ? words[3] : null);
-			Engine.Step();
+			try
+			{
+				Call(Named(arg), words[2], words.Length > 3 ? words[3] : null);
+			}
+			finally
+			{
+				Engine.Step();
+			}
 			break;
 		case "type":
-			Named(arg).GetComponent<InputField>().text = line.Substring(line.IndexOf(arg) + arg.Length).Trim();
+			string typed = line.Substring(line.IndexOf(arg) + arg.Length).Trim();
+			if (Named(arg).GetComponent<Slider>() != null)
+				Named(arg).GetComponent<Slider>().value = Number(typed);
+			else
+				Named(arg).GetComponent<InputField>().text = typed;
 			break;
 		case "show":
 			if (arg == null)
@@ -127,15 +137,20 @@ public static class Program
 			return mesh.text;
 		Text text = go.GetComponent<Text>();
 		if (text != null && text.enabled)
-			return text.text;
+			return text.text + Colour(text.color);
 		InputField field = go.GetComponent<InputField>();
 		if (field != null)
 			return field.text;
 		Ixrito.UI.SpriteNumber number = go.GetComponent<Ixrito.UI.SpriteNumber>();
 		if (number != null)
 			return typeof(Ixrito.UI.SpriteNumber).GetField("_number", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(number)
-				+ (number.Colour.Equals(Color.red) ? " (red)" : number.Colour.Equals(Color.yellow) ? " (yellow)" : "");
+				+ Colour(number.Colour);
 		return null;
+	}
+
+	static string Colour(Color colour)
+	{
+		return colour.Equals(Color.red) ? " (red)" : colour.Equals(Color.yellow) ? " (yellow)" : colour.Equals(Color.green) ? " (green)" : "";
 	}
 
 	/// <summary>What a UI event or an inspector context menu does: calls the method on the object's behaviour that has it.</summary>
