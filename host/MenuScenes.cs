@@ -27,6 +27,8 @@ public static class MenuScenes
 	{
 		Build.MainCamera();
 		Build.Add<Leaderboards>(Build.Obj("Leaderboards"));
+		// Signs in to the board when told to Go (nothing in the menu does; the host can).
+		Build.Add<Authenticate>(Build.Obj("Authenticate"));
 		GameObject menu = Build.Obj("MainMenu");
 		SpriteNumber money = Build.Number("Money", menu, 6f, 4f);
 

@@ -155,7 +155,11 @@ public static class PlayScenes
 		bomb.Bomb = true;
 		berserker.ChargeSpeed.Min = 0.5f;
 		berserker.ChargeSpeed.Max = 1f;
-		return new PirateProperties[] { runaway, stay, gun, berserker, bomb };
+		PirateProperties shield = Pirate(PirateProperties.NAME.SWORD_PIR_SHIELD_LOW, CellAI.BEHAVIOUR.STATIONARY, CellShapeList.SHAPE.PIRATE_1_SWORD, CellShapeList.SHAPE.PIRATE_2_SWORD);
+		PirateProperties bombShield = Pirate(PirateProperties.NAME.BOMB_PIR_SHIELD_LOW, CellAI.BEHAVIOUR.STATIONARY, CellShapeList.SHAPE.PIRATE_5);
+		shield.Shield = bombShield.Shield = bombShield.Bomb = true;
+		PirateProperties fire = Pirate(PirateProperties.NAME.FIRE_SET1, CellAI.BEHAVIOUR.STATIONARY, CellShapeList.SHAPE.FIRE);
+		return new PirateProperties[] { runaway, stay, gun, berserker, bomb, shield, bombShield, fire };
 	}
 
 	static PirateProperties Pirate(PirateProperties.NAME name, CellAI.BEHAVIOUR behaviour, params CellShapeList.SHAPE[] shapes)
@@ -209,8 +213,8 @@ public static class PlayScenes
 			Level(8, 2, 4, HAZARD.INTRO_2, Part(0, 0, 0.5f, 0.4f, 0.4f, 0.3f, 0.3f), Part(1, 1, 0.3f, 0.3f, 0.3f, 0.3f, 0.3f), Part(0, 2, 0.2f, 0.3f, 0.3f, 0.4f, 0.4f)),
 			Level(12, 3, 5, HAZARD.INTRO_1, Part(1, 1, 0.4f, 0.4f, 0.3f, 0.3f, 0.3f), Part(0, 2, 0.6f, 0.6f, 0.7f, 0.7f, 0.7f)) });
 		Build.Add<HazardSetEditor>(Build.Obj("HazardSetEditor"), "HazardSets", new HazardSet[] {
-			new HazardSet(new HazardSpawnChance[] { Chance(HAZARD.HAZARD_0, 0.3f, 0.2f, 0.2f, 0.1f, 0.1f), Chance(HAZARD.HAZARD_1, 0.5f, 0.4f, 0.3f, 0.3f, 0.3f),
-				Chance(HAZARD.HAZARD_3, 0.1f, 0.2f, 0.3f, 0.3f, 0.3f), Chance(HAZARD.HAZARD_4, 0f, 0.1f, 0.1f, 0.2f, 0.3f) }),
+			new HazardSet(new HazardSpawnChance[] { Chance(HAZARD.HAZARD_0, 0.2f, 0.2f, 0.2f, 0.1f, 0.1f), Chance(HAZARD.HAZARD_1, 0.5f, 0.4f, 0.3f, 0.3f, 0.3f),
+				Chance(HAZARD.HAZARD_3, 0.1f, 0.2f, 0.3f, 0.3f, 0.3f), Chance(HAZARD.HAZARD_4, 0.1f, 0.1f, 0.1f, 0.2f, 0.3f) }),
 			new HazardSet(new HazardSpawnChance[] { Chance(HAZARD.HAZARD_2, 0.4f, 0.3f, 0.3f, 0.2f, 0.2f), Chance(HAZARD.HAZARD_5, 0.4f, 0.4f, 0.4f, 0.4f, 0.4f),
 				Chance(HAZARD.HAZARD_6, 0.2f, 0.2f, 0.2f, 0.2f, 0.2f) }),
 			new HazardSet(new HazardSpawnChance[] { Chance(HAZARD.HAZARD_7, 0.2f, 0.3f, 0.3f, 0.3f, 0.3f), Chance(HAZARD.HAZARD_9, 0.3f, 0.3f, 0.3f, 0.3f, 0.3f),

@@ -13,8 +13,11 @@ public static class Prefabs
 	public const string FLYING_COIN = "Prefabs/ZombiesVsPirates/FlyingCoin";
 	public const string FLYING_CARD = "Prefabs/ZombiesVsPirates/FlyingCard";
 
-	/// <summary>What each hazard piece brings: P a pirate spawn point, A an animal spawn point (the rest are bare ground).</summary>
-	static readonly string[] _hazardEnemies = { "", "P", "A", "PP", "P", "PA", "A", "PP", "", "P", "A", "PPA", "", "P", "A", "PP" };
+	/// <summary>
+	/// What each hazard piece brings: P a pirate spawn point, A an animal spawn point, F a spawn point for a campfire, R a
+	/// rock and W a barrel to break (Hazard8 and Hazard12 are bare ground).
+	/// </summary>
+	static readonly string[] _hazardEnemies = { "R", "P", "A", "PP", "PF", "PA", "AW", "PP", "", "PR", "AA", "PPA", "", "FP", "AW", "PPP" };
 
 	/// <summary>The animation path behind each ANIMATION_ID value, as SpriteAnimationManager lists it before any skin takes over.</summary>
 	static string[] _animationNames;
@@ -36,9 +39,8 @@ public static class Prefabs
 		}
 		for (int i = 0; i < 16; i++)
 		{
-			string enemies = _hazardEnemies[i];
-			string name = "Hazard" + i;
-			Engine.RegisterPrefab(LEVEL_TILES + name, () => Hazard(name, enemies));
+			int index = i;
+			Engine.RegisterPrefab(LEVEL_TILES + "Hazard" + i, () => Hazard(index));
 		}
 		Engine.RegisterPrefab(LEVEL_TILES + "IntroAnimation1", IntroAnimation1);
 		Engine.RegisterPrefab(LEVEL_TILES + "IntroAnimation2", IntroAnimation2);
@@ -47,6 +49,7 @@ public static class Prefabs
 		Engine.RegisterPrefab(POINTS, Points);
 		Engine.RegisterPrefab(FLYING_COIN, () => Flying("FlyingCoin"));
 		Engine.RegisterPrefab(FLYING_CARD, () => Flying("FlyingCard"));
+		FightPrefabs.Register();
 		RegisterAnimations();
 	}
 
@@ -117,6 +120,7 @@ public static class Prefabs
 		if (animations != null)
 			Build.Add<SpriteAnimator>(go, "Animations", Array.ConvertAll(animations, Id), "AutoPlay", name == "Fire" || name.StartsWith("Zombie"),
 				"AutoPlayAnimation", name == "Fire" ? 0 : 1);
+		FightPrefabs.Arm(go, name);
 		return go;
 	}
 
@@ -131,13 +135,24 @@ public static class Prefabs
 		return go;
 	}
 
-	/// <summary>A herd zombie: it follows its node's target (HerdInstinct) with a little wander.</summary>
+	/// <summary>
+	/// A herd zombie: it follows its node's target (HerdInstinct) with a little wander, goes for what its scanner finds
+	/// ahead (AttackDrive; the scanner also lets pirates strike), taunts now and then and can burn.
+	/// </summary>
 	public static GameObject Zombie()
 	{
 		GameObject go = CellObject("ZombieCell", CellShapeList.FUNCTION.HERD, CellShapeList.SHAPE_SET.ZOMBIE, CellShapeList.SHAPE.ZOMBIE_1_1);
+		Cell cell = go.GetComponent<Cell>();
 		WanderAroundPoint wander = Build.Add<WanderAroundPoint>(go);
-		HerdInstinct instinct = Build.Add<HerdInstinct>(go, "_body", go.GetComponent<Rigidbody2D>(), "_wander", wander);
-		Build.Set(go.GetComponent<Cell>(), "_herdInstinct", instinct);
+		Build.Set(cell, "_herdInstinct", Build.Add<HerdInstinct>(go, "_body", go.GetComponent<Rigidbody2D>(), "_wander", wander));
+		GameObject drive = Build.Obj("AttackDrive", go);
+		drive.layer = FightPrefabs.UNBLOCK_LAYER;
+		Build.Set(cell, "_attackDrive", Build.Add<AttackDrive>(drive, "_scanner", Build.Add<CircleCollider2D>(drive, "_isTrigger", true, "_radius", 2f)));
+		Taunt taunt = Taunt(go, "Taunt", global::Taunt.MODE.ZOMBIE);
+		Build.Set(taunt, "_tauntRateMin", 3f);
+		Build.Set(taunt, "_tauntRateMax", 8f);
+		Build.Set(cell, "_taunt", taunt);
+		Build.Set(cell, "_ignitable", Build.Add<Flammable>(go, "FireResistantTime", 5f, "_burnPrefab", new GameObject[] { FightPrefabs.Art("Flames") }));
 		return go;
 	}
 
@@ -149,25 +164,33 @@ public static class Prefabs
 		return Build.Add<Taunt>(go, "_bubble", bubble, "_text", Build.Add<TextMesh>(bubble), "_mode", mode);
 	}
 
-	/// <summary>A plain pirate (the fighting parts come with its shape and weapons): woken at once, in the convertible group.</summary>
+	/// <summary>
+	/// A pirate (its weapons come with its shape): woken at once, in the convertible group, a target for zombies; it sees
+	/// zombies coming within its range and carries a shield that the spawn point keeps or drops.
+	/// </summary>
 	public static GameObject Pirate()
 	{
 		GameObject go = CellObject("Pirate", CellShapeList.FUNCTION.NONE, CellShapeList.SHAPE_SET.PIRATE, CellShapeList.SHAPE.PIRATE_1_SWORD);
+		go.layer = FightPrefabs.TARGET_LAYER;
+		Build.Add<CircleCollider2D>(Build.Obj("Range", go), "_isTrigger", true, "_radius", 2f);
 		Cell cell = go.GetComponent<Cell>();
 		GameObject runaway = Taunt(go, "RunawayTaunt", global::Taunt.MODE.RUNAWAY_PIRATE).gameObject;
 		runaway.SetActive(false);
 		Build.Set(cell, "WakeOnStart", true);
 		Build.Set(cell, "_taunt", Taunt(go, "Taunt", global::Taunt.MODE.PIRATE));
 		Build.Set(cell, "_runawayTaunt", runaway.GetComponent<Taunt>());
-		Build.Set(cell, "_shieldContainer", Build.Obj("ShieldContainer", go));
+		GameObject shields = Build.Obj("ShieldContainer", go);
+		FightPrefabs.Shield(shields);
+		Build.Set(cell, "_shieldContainer", shields);
 		Build.Add<CellAI>(go, "_cell", cell);
 		return go;
 	}
 
-	/// <summary>A chicken (half become pigs when spawned) that wanders with the ground; food for the herd.</summary>
+	/// <summary>A chicken (half become pigs when spawned) that wanders with the ground; food for the herd, which goes for it.</summary>
 	public static GameObject Animal()
 	{
 		GameObject go = CellObject("Animal", CellShapeList.FUNCTION.NONE, CellShapeList.SHAPE_SET.ZOMBIE, CellShapeList.SHAPE.CHICKEN);
+		go.layer = FightPrefabs.TARGET_LAYER;
 		Cell cell = go.GetComponent<Cell>();
 		Build.Set(cell, "WakeOnStart", true);
 		Build.Set(cell, "Group", SETTINGS.FOOD_GROUP);
@@ -184,33 +207,41 @@ public static class Prefabs
 		return go;
 	}
 
-	/// <summary>A hazard piece with its spawn points, pirates above and below the middle, animals in it.</summary>
-	static GameObject Hazard(string name, string enemies)
+	/// <summary>A hazard piece with what it brings, above and below the middle in turn.</summary>
+	static GameObject Hazard(int index)
 	{
-		GameObject go = Piece(name);
+		GameObject go = Piece("Hazard" + index);
+		string enemies = _hazardEnemies[index];
 		for (int i = 0; i < enemies.Length; i++)
 		{
-			GameObject point = Build.Obj(enemies[i] == 'P' ? "PirateSpawnPoint" + i : "AnimalSpawnPoint" + i, go, 0.5f - i, i % 2 == 0 ? 1.5f : -1.5f);
-			if (enemies[i] == 'A')
-				Build.Add<AnimalSpawnPoint>(point, "AreaWidth", 3f, "AreaHeight", 2f);
+			float x = 0.5f - i, y = i % 2 == 0 ? 1.5f : -1.5f;
+			if (enemies[i] == 'R' || enemies[i] == 'W')
+				FightPrefabs.Obstacle(go, (enemies[i] == 'R' ? "Rock" : "Barrel") + i, x, y / 2f, enemies[i] == 'R' ? EffectManager.EFFECT.ROCK_HIT : EffectManager.EFFECT.WOOD_HIT);
+			else if (enemies[i] == 'A')
+				Build.Add<AnimalSpawnPoint>(Build.Obj("AnimalSpawnPoint" + i, go, x, y), "AreaWidth", 3f, "AreaHeight", 2f);
 			else
-				Build.Add<PirateSpawnPoint>(point, "AreaWidth", 3f, "AreaHeight", 2f, "SpawnSettings", PirateSpawns(i));
+				Build.Add<PirateSpawnPoint>(Build.Obj("PirateSpawnPoint" + i, go, x, y), "AreaWidth", 3f, "AreaHeight", 2f,
+					"SpawnSettings", enemies[i] == 'F' ? PirateSpawns(_fire) : PirateSpawns(_pirates[(index + i) % _pirates.Length]));
 		}
 		return go;
 	}
 
-	/// <summary>One entry a difficulty: pirates come more often and more of them are armed as it rises.</summary>
-	static PirateSpawnPoint.SpawnProps[] PirateSpawns(int variant)
+	/// <summary>The pirate kinds a spawn point draws from, the first the likeliest while the difficulty is low.</summary>
+	static readonly PirateProperties.NAME[][] _pirates = {
+		new PirateProperties.NAME[] { PirateProperties.NAME.UNARMED_PIRATE_RUNAWAY, PirateProperties.NAME.SWORD_PIR_STAY_LOW, PirateProperties.NAME.GUN_PIRATE_STAY_LOW },
+		new PirateProperties.NAME[] { PirateProperties.NAME.SWORD_PIR_STAY_LOW, PirateProperties.NAME.SWORD_PIR_BESER_LOW, PirateProperties.NAME.BOMB_PIR_LOW },
+		new PirateProperties.NAME[] { PirateProperties.NAME.SWORD_PIR_SHIELD_LOW, PirateProperties.NAME.BOMB_PIR_SHIELD_LOW, PirateProperties.NAME.GUN_PIRATE_STAY_LOW } };
+	static readonly PirateProperties.NAME[] _fire = { PirateProperties.NAME.FIRE_SET1 };
+
+	/// <summary>One entry a difficulty: pirates come more often and more of them are armed as it rises; a fire always comes.</summary>
+	static PirateSpawnPoint.SpawnProps[] PirateSpawns(PirateProperties.NAME[] kinds)
 	{
-		PirateProperties.NAME[] pirates = variant % 2 == 0
-			? new PirateProperties.NAME[] { PirateProperties.NAME.UNARMED_PIRATE_RUNAWAY, PirateProperties.NAME.SWORD_PIR_STAY_LOW, PirateProperties.NAME.GUN_PIRATE_STAY_LOW }
-			: new PirateProperties.NAME[] { PirateProperties.NAME.SWORD_PIR_STAY_LOW, PirateProperties.NAME.SWORD_PIR_BESER_LOW, PirateProperties.NAME.BOMB_PIR_LOW };
 		PirateSpawnPoint.SpawnProps[] settings = new PirateSpawnPoint.SpawnProps[5];
 		for (int d = 0; d < settings.Length; d++)
 		{
-			float unarmed = 0.6f - 0.1f * d;
-			settings[d] = new PirateSpawnPoint.SpawnProps { ChanceToSpawnAtAll = 0.6f + 0.1f * d, Pirate = pirates,
-				ChanceForPirateType = new float[] { unarmed, (1f - unarmed) / 2f, (1f - unarmed) / 2f } };
+			float first = 0.6f - 0.1f * d;
+			settings[d] = new PirateSpawnPoint.SpawnProps { ChanceToSpawnAtAll = kinds.Length == 1 ? 1f : 0.6f + 0.1f * d, Pirate = kinds,
+				ChanceForPirateType = kinds.Length == 1 ? new float[] { 1f } : new float[] { first, (1f - first) / 2f, (1f - first) / 2f } };
 		}
 		return settings;
 	}

@@ -80,7 +80,8 @@ public class PlayTests
 	public void J8TapAreasAndArrowsSteerTheLeaderAndTheFollowersKeepThePyramid()
 	{
 		Level(0, 3);
-		Play.Do("tap SkipButton\nwait 8");
+		// Led up clear of the fights first, so that nothing else moves the herd.
+		Play.Do("tap SkipButton\nkey UpArrow 6\nwait 3");
 		float start = At("Zombie0").y;
 		Play.Do("hold TapAreaUp 1");
 		Assert.InRange(At("Zombie0").y - start, 0.9f, 1.1f);
@@ -103,7 +104,8 @@ public class PlayTests
 		Level(0);
 		Play.Do("tap SkipButton\nframes 1");
 		Assert.Equal("1/5", Play.Shown("DifficultyText"));
-		Play.Do("wait 55");
+		// The herd is led up, clear of the fights, so that the level neither ends nor is won meanwhile.
+		Play.Do("key UpArrow 6\nwait 49");
 		Assert.Equal("1/5", Play.Shown("DifficultyText"));
 		Play.Do("wait 6");
 		Assert.Equal("2/5", Play.Shown("DifficultyText"));
