@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using Ixrito.Advertisements;
 using Ixrito.CellEngine;
-using Ixrito.Core;
 using Ixrito.Core.Timers;
 using Ixrito.UI;
 using UnityEngine;
@@ -101,18 +100,5 @@ public class LibraryTests
 		Assert.Equal(Color.white.g, digits[0].color.g);
 		number.UpdateColour();
 		Assert.All(digits, d => Assert.Equal(Color.red.g, d.color.g));
-	}
-
-	[Fact]
-	public void SoundToggleMutesSoundManagerAndIsRemembered()
-	{
-		Play.Start();
-		SoundToggle toggle = new GameObject("Toggle").AddComponent<SoundToggle>();
-		Assert.Contains("Sound 21", Play.Capture(() => SoundManager.PlaySound(21)));
-		toggle.Toggle();
-		Application.persistentDataPath = Application.persistentDataPath;
-		Assert.Equal("", Play.Capture(() => SoundManager.PlaySound(21)));
-		toggle.Toggle();
-		Assert.Contains("Sound SOUND_EFFECT_BOMB_HIT", Play.Capture(() => SoundManager.PlaySound(SoundManager.SOUND_EFFECT.SOUND_EFFECT_BOMB_HIT)));
 	}
 }

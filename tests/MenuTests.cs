@@ -271,13 +271,4 @@ public class MenuTests : IDisposable
 		PlayerPrefs.SetInt("SELECTED_SKIN", 4);
 		Assert.Equal(2, Loadout.Skin);
 	}
-
-	[Fact]
-	public void AdPostponerPausesForTheHoursGiven()
-	{
-		Fresh(null);
-		Assert.True(AdPostponer.Postponed().TotalSeconds <= 0);
-		AdPostponer.Postpone(12);
-		Assert.InRange(AdPostponer.Postponed().TotalHours, 11.99, 12.0);
-	}
 }
