@@ -33,14 +33,11 @@ public class EndingTests : IDisposable
 	/// <summary>A level as the loadout starts it, an empty board on file, played for two seconds after the skipped intro.</summary>
 	static void Level(int herd = 1, int score = 0)
 	{
-		Play.Start();
-		UnityEngine.Random.seed = 1;
-		Loadout.HerdStartSize = herd;
-		ScoreStore.SavedScore = score;
-		Player.Shape = CellShapeList.SHAPE.ZOMBIE_1_1;
-		LevelManager.SetLevel(0);
-		Board("1\n1\n0\n");
-		Engine.LoadSceneNow(PlayScenes.PIRATEBAY);
+		Play.Level(0, herd, () =>
+		{
+			ScoreStore.SavedScore = score;
+			Board("1\n1\n0\n");
+		});
 		Play.Do("wait 7\ntap SkipButton\nwait 2");
 	}
 
@@ -62,11 +59,6 @@ public class EndingTests : IDisposable
 		typeof(PlayGamesPlatform).GetField("_instance", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
 	}
 
-	static bool Active(string name)
-	{
-		return Engine.Find(name).activeInHierarchy;
-	}
-
 	static string State()
 	{
 		Game game = Engine.Find("Game").GetComponent<Game>();
@@ -77,9 +69,9 @@ public class EndingTests : IDisposable
 	static string Until(string name, float seconds)
 	{
 		string shown = "";
-		for (int i = 0; i < seconds / Engine.FrameTime && (Engine.Find(name) == null || !Active(name)); i++)
+		for (int i = 0; i < seconds / Engine.FrameTime && (Engine.Find(name) == null || !Play.Active(name)); i++)
 			shown += Play.Do("frames 1");
-		Assert.True(Active(name), name + " never came");
+		Assert.True(Play.Active(name), name + " never came");
 		return shown;
 	}
 
@@ -87,7 +79,7 @@ public class EndingTests : IDisposable
 	static string CompleteLevel()
 	{
 		string shown = Play.Do("call Game HerdTest\ncall Game HerdTest\ncall Game HerdTest\ncall Game HerdTest\nframes 1");
-		Assert.True(Active("HerdMaxMessage"));
+		Assert.True(Play.Active("HerdMaxMessage"));
 		Assert.Contains("Sound 22", shown);
 		return shown + Until("EndLevelMenu", 40f);
 	}
@@ -127,7 +119,7 @@ public class EndingTests : IDisposable
 		Assert.Equal(275, MoneyBlocks.Blocks);
 		Assert.Equal("275", Play.Shown("Money"));
 		Assert.NotNull(Engine.Find("FlyingCoin(Clone)"));
-		Assert.False(Active("RewardButton"));
+		Assert.False(Play.Active("RewardButton"));
 		Assert.DoesNotContain("Ad shown", Play.Do("tap RewardButton\nwait 2"));
 		Assert.Null(Engine.Find("FlyingCoin(Clone)"));
 		Assert.Equal(275, MoneyBlocks.Blocks);
@@ -146,7 +138,7 @@ public class EndingTests : IDisposable
 		Level();
 		CompleteLevel();
 		Play.Do("tap " + button + "\nwait 0.5\n" + toLoadout);
-		Assert.True(Active("LoadoutMenu"));
+		Assert.True(Play.Active("LoadoutMenu"));
 		Assert.Equal("2", Play.Shown("CurrentLevel"));
 		Play.Do("tap PreviousLevelButton\nframes 1");
 		Assert.Equal("1", Play.Shown("CurrentLevel"));
@@ -158,21 +150,21 @@ public class EndingTests : IDisposable
 	public void J15TheLastZombieDyingEndsTheRunThenTheAdThenTheMenuWhoseRestartOpensTheLoadout()
 	{
 		Level(3, 120);
-		Assert.True(Active("MusicLoop"));
+		Assert.True(Play.Active("MusicLoop"));
 		string shown = KillHerd();
 		Assert.Contains("Sound 21", shown);
 		Assert.Equal(120, Leaderboards.GetHighScore(0));
 		Assert.Equal(0, ScoreStore.SavedScore);
 		Assert.Equal(1, Loadout.HerdStartSize);
-		Assert.False(Active("MusicLoop"));
-		Assert.True(Active("GameOverText"));
-		Assert.False(Active("RestartButton"));
+		Assert.False(Play.Active("MusicLoop"));
+		Assert.True(Play.Active("GameOverText"));
+		Assert.False(Play.Active("RestartButton"));
 		shown = Play.Do("wait 3.1");
 		Assert.Contains("Ad shown: video", shown);
-		Assert.True(Active("RestartButton"));
+		Assert.True(Play.Active("RestartButton"));
 		Assert.Equal("0", Play.Shown("ScoreValue"));
 		Play.Do("tap RestartButton\nwait 0.5");
-		Assert.True(Active("LoadoutMenu"));
+		Assert.True(Play.Active("LoadoutMenu"));
 	}
 
 	[Fact]
@@ -181,12 +173,12 @@ public class EndingTests : IDisposable
 		Level();
 		AdPostponer.Postpone(1);
 		string shown = KillHerd();
-		Assert.True(Active("RestartButton"));
+		Assert.True(Play.Active("RestartButton"));
 		Assert.Contains("Play Games", Play.Do("tap HighscoreButton"));
 		shown += Play.Do("wait 4");
 		Assert.DoesNotContain("Ad shown", shown);
 		Play.Do("tap MainMenuButton\nwait 0.5");
-		Assert.True(Active("MainMenuPanel"));
+		Assert.True(Play.Active("MainMenuPanel"));
 	}
 
 	[Fact]
@@ -196,8 +188,8 @@ public class EndingTests : IDisposable
 		Transform scroller = Engine.Find("BackgroundScroller").transform;
 		Play.Do("tap PauseButton");
 		Assert.Equal(0f, Time.timeScale);
-		Assert.True(Active("ResumeButton"));
-		Assert.False(Active("Tap"));
+		Assert.True(Play.Active("ResumeButton"));
+		Assert.False(Play.Active("Tap"));
 		float x = scroller.position.x;
 		Vector3 leader = Engine.Find("Zombie0").transform.position;
 		Play.Do("wait 2");
@@ -205,20 +197,20 @@ public class EndingTests : IDisposable
 		Assert.Equal(leader, Engine.Find("Zombie0").transform.position);
 		Play.Do("key Escape\nwait 0.5");
 		Assert.Equal(1f, Time.timeScale);
-		Assert.False(Active("ResumeButton"));
-		Assert.True(Active("IngameMenu"));
+		Assert.False(Play.Active("ResumeButton"));
+		Assert.True(Play.Active("IngameMenu"));
 		Assert.NotEqual(x, scroller.position.x);
 
 		Play.Do("key Escape\ntap ResumeButton");
 		Assert.Equal("IDLE", State());
 		Play.Do("key Escape\ntap SoundToggleButton");
 		Assert.False(SoundManager.SoundOn);
-		Assert.True(Active("OffMark"));
+		Assert.True(Play.Active("OffMark"));
 		Play.Do("tap SoundToggleButton");
 		Assert.True(SoundManager.SoundOn);
 		Assert.Contains("Play Games", Play.Do("tap HighScoreButton"));
 		Play.Do("tap RestartButton\nwait 0.5");
-		Assert.True(Active("LoadoutMenu"));
+		Assert.True(Play.Active("LoadoutMenu"));
 	}
 
 	[Fact]
@@ -230,7 +222,7 @@ public class EndingTests : IDisposable
 		Play.Do("tap ResumeButton");
 		Assert.Equal("STORMING_BEACH", State());
 		Play.Do("key Escape\ntap MainMenuButton\nwait 0.5");
-		Assert.True(Active("MainMenuPanel"));
+		Assert.True(Play.Active("MainMenuPanel"));
 	}
 
 	[Fact]
@@ -346,7 +338,7 @@ public class EndingTests : IDisposable
 		foreach (string label in new string[] { "GameOverText", "ClearedText", "ScoreText", "ScoreValue", "TimeText", "TimeValue" })
 		{
 			string[] entry = labels.Split(' ').Select(l => l.Split('=')).FirstOrDefault(l => l[0] == label);
-			Assert.True((entry != null) == Active(label), label);
+			Assert.True((entry != null) == Play.Active(label), label);
 			if (entry != null && entry.Length > 1)
 				Assert.Equal(entry[1], Play.Shown(label));
 		}

@@ -17,14 +17,7 @@ public class FightTests
 	/// </summary>
 	static Herd Level(int herd = 1, int money = 25, params POWER_UP[] slots)
 	{
-		Play.Start();
-		UnityEngine.Random.seed = 1;
-		PlayerPrefs.SetInt("MONEY_BLOCKS", money);
-		Loadout.Skin = 0;
-		Loadout.HerdStartSize = herd;
-		Player.Shape = CellShapeList.SHAPE.ZOMBIE_1_1;
-		LevelManager.SetLevel(0);
-		Engine.LoadSceneNow(PlayScenes.PIRATEBAY);
+		Play.Level(0, herd, () => PlayerPrefs.SetInt("MONEY_BLOCKS", money));
 		Build.Set(Engine.Find("PowerUpManager").GetComponent<PowerUpManager>(), "_powerUps", new List<POWER_UP>(slots));
 		Play.Do("wait 7\ntap SkipButton\nkey UpArrow 7");
 		return Engine.Find("Player").GetComponent<Herd>();

@@ -35,11 +35,6 @@ public class MenuTests : IDisposable
 		Restore();
 	}
 
-	static bool Active(string name)
-	{
-		return Engine.Find(name).activeInHierarchy;
-	}
-
 	[Fact]
 	public void J1SplashStoresTheVersionThenLoadsTheMenu()
 	{
@@ -88,7 +83,7 @@ public class MenuTests : IDisposable
 		PlayerPrefs.SetInt("ZVP_CURRENT_LEVEL", 1);
 		ScoreStore.SavedScore = savedScore;
 		Play.Do("frames 1\ntap StartButton");
-		Assert.True(Active("LoadoutMenu"));
+		Assert.True(Play.Active("LoadoutMenu"));
 		Assert.Equal(shown, Play.Shown("CurrentLevel"));
 	}
 
@@ -97,10 +92,10 @@ public class MenuTests : IDisposable
 	{
 		Fresh("MainMenu", 250);
 		Play.Do("frames 1\ntap SoundToggleButton");
-		Assert.True(Active("OffMark"));
+		Assert.True(Play.Active("OffMark"));
 		Engine.LoadSceneNow("MainMenu");
 		Play.Do("frames 1");
-		Assert.True(Active("OffMark"));
+		Assert.True(Play.Active("OffMark"));
 		string shown = Play.Do("tap StartButton\ntap SkinButton\ntap SkinButton1");
 		Assert.Equal("0", Play.Shown("Money"));
 		Assert.DoesNotContain("Sound", shown);
@@ -115,14 +110,14 @@ public class MenuTests : IDisposable
 		Assert.Equal(Color.yellow, Engine.Find("BiggerHerdCost").GetComponent<SpriteNumber>().Colour);
 		Play.Do("tap BiggerHerdButton\ntap BiggerHerdButton");
 		Assert.Equal(3, Loadout.HerdStartSize);
-		Assert.True(Active("BiggerHerdCheckMark"));
+		Assert.True(Play.Active("BiggerHerdCheckMark"));
 		Assert.Equal("300", Play.Shown("Money"));
 		Play.Do("tap RemoveAdsButton");
 		Assert.Equal("0", Play.Shown("Money"));
-		Assert.True(Active("RemoveAdsCheckMark"));
+		Assert.True(Play.Active("RemoveAdsCheckMark"));
 		Assert.StartsWith("(11:59:5", Play.Shown("Duration"));
 		Play.Do("tap GoButton");
-		Assert.True(Active("Loading"));
+		Assert.True(Play.Active("Loading"));
 		Play.Do("frames 1");
 		Assert.Equal("piratebay", SceneManager.GetActiveScene().name);
 		Assert.Equal(0, PlayerPrefs.GetInt("ZVP_CURRENT_LEVEL", -1));
@@ -138,10 +133,10 @@ public class MenuTests : IDisposable
 		Assert.Equal("25", Play.Shown("Money"));
 		Assert.Equal(Color.red, Engine.Find("BiggerHerdCost").GetComponent<SpriteNumber>().Colour);
 		Assert.Equal(Color.red, Engine.Find("RemoveAdCost").GetComponent<SpriteNumber>().Colour);
-		Assert.False(Active("ResetScore"));
+		Assert.False(Play.Active("ResetScore"));
 		Play.Do("tap NextLevelButton");
 		Assert.Equal("2", Play.Shown("CurrentLevel"));
-		Assert.True(Active("ResetScore"));
+		Assert.True(Play.Active("ResetScore"));
 		Play.Do("tap GoButton\nframes 1");
 		Assert.Equal(0, ScoreStore.SavedScore);
 		Assert.Equal(1, LevelManager.MostCurrentLevel());
@@ -152,18 +147,18 @@ public class MenuTests : IDisposable
 	{
 		Fresh("MainMenu", 300);
 		Play.Do("frames 1\ntap StartButton\ntap SkinButton");
-		Assert.True(Active("LockedText1"));
+		Assert.True(Play.Active("LockedText1"));
 		Assert.Equal("250", Play.Shown("Cost1"));
 		Play.Do("tap SkinButton2");
 		Assert.Equal("300", Play.Shown("Money"));
 		Assert.Contains("Sound 1", Play.Do("tap SkinButton1"));
 		Assert.Equal("50", Play.Shown("Money"));
-		Assert.True(Active("StartText1"));
+		Assert.True(Play.Active("StartText1"));
 		Assert.Equal(1, PlayerPrefs.GetInt("SKIN_UNLOCKED_1", 0));
 		Play.Do("tap SkinButton1");
 		Assert.Equal(1, Loadout.Skin);
-		Assert.True(Active("Skin1"));
-		Assert.False(Active("Skin0"));
+		Assert.True(Play.Active("Skin1"));
+		Assert.False(Play.Active("Skin0"));
 	}
 
 	[Theory]
@@ -173,12 +168,12 @@ public class MenuTests : IDisposable
 	{
 		Fresh("MainMenu");
 		Play.Do("frames 1\ntap StartButton\ntap SkinButton\ncall MainMenu ShowOffer");
-		Assert.True(Active("GoldOffer"));
-		Assert.False(Active("CellMenu"));
+		Assert.True(Play.Active("GoldOffer"));
+		Assert.False(Play.Active("CellMenu"));
 		string shown = Play.Do("call MainMenu " + answer + "\nframes 2");
 		Assert.Equal(ad, shown.Contains("Ad shown: " + UniAds.ITEM_OFFER));
-		Assert.False(Active("GoldOffer"));
-		Assert.True(Active("CellMenu"));
+		Assert.False(Play.Active("GoldOffer"));
+		Assert.True(Play.Active("CellMenu"));
 	}
 
 	[Fact]

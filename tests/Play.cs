@@ -25,6 +25,29 @@ public static class Play
 			Engine.LoadSceneNow(scene);
 	}
 
+	/// <summary>
+	/// The level scene loaded at a level, with the skin, herd and shape the loadout would give and Random seeded;
+	/// beforeLoad sets what else the start should find (saved data, say).
+	/// </summary>
+	public static void Level(int level, int herd, Action beforeLoad = null)
+	{
+		Start();
+		UnityEngine.Random.seed = 1;
+		Loadout.Skin = 0;
+		Loadout.HerdStartSize = herd;
+		Player.Shape = CellShapeList.SHAPE.ZOMBIE_1_1;
+		LevelManager.SetLevel(level);
+		if (beforeLoad != null)
+			beforeLoad();
+		Engine.LoadSceneNow(PlayScenes.PIRATEBAY);
+	}
+
+	/// <summary>Whether the named object is active in the scene.</summary>
+	public static bool Active(string name)
+	{
+		return Engine.Find(name).activeInHierarchy;
+	}
+
 	/// <summary>Runs commands, one a line, and returns all that was printed meanwhile.</summary>
 	public static string Do(string commands)
 	{

@@ -12,13 +12,7 @@ public class PlayTests
 	/// <summary>The level scene at a level, with the skin and herd the loadout would give, run up to the intro's start.</summary>
 	static void Level(int level, int herd = 1)
 	{
-		Play.Start();
-		UnityEngine.Random.seed = 1;
-		Loadout.Skin = 0;
-		Loadout.HerdStartSize = herd;
-		Player.Shape = CellShapeList.SHAPE.ZOMBIE_1_1;
-		LevelManager.SetLevel(level);
-		Engine.LoadSceneNow(PlayScenes.PIRATEBAY);
+		Play.Level(level, herd);
 		Play.Do("wait 7");
 	}
 
