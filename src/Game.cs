@@ -39,6 +39,7 @@ public class Game : MonoBehaviour
 	/// -1 differs from any real herd size, so the first UpdateHerdSize always refreshes the labels.
 	/// </summary>
 	private int _lastHerdSize = -1;
+	private int _score;
 
 	[SerializeField]
 	private GameObject _hints;
@@ -535,7 +536,7 @@ public class Game : MonoBehaviour
 			if( _adDone )
 			{
 				_adDone = false;
-				_menuManager.ShowGameOverMenu( GameMode, !_deadPlayer, 0, string.Empty, true );
+				_menuManager.ShowGameOverMenu( GameMode, !_deadPlayer, _score, string.Empty, true );
 				_state = STATE.SHOWING_GAME_OVER;
 			}
 			break;
@@ -690,6 +691,7 @@ public class Game : MonoBehaviour
 			case GAME_MODE.EAT:
 				ScoreCatcher.SaveScore();
 				Leaderboards.SubmitScore( 0, ScoreStore.SavedScore, true, true );
+				_score = ScoreStore.SavedScore;
 				break;
 
 			case GAME_MODE.GIGANTICUS:
@@ -721,13 +723,13 @@ public class Game : MonoBehaviour
 			    _deadPlayer == true && Advertisement.isSupported && Advertisement.IsReady( UniAds.GAME_OVER ) )
 			{
 				_gameOverCounter = 0;
-				_menuManager.ShowGameOverMenu( GameMode, _deadPlayer == false, 0, string.Empty, false );
+				_menuManager.ShowGameOverMenu( GameMode, _deadPlayer == false, _score, string.Empty, false );
 				_timeToContinue = Time.timeSinceLevelLoad + 3f;
 				_state = STATE.LOADING_AD;
 			}
 			else
 			{
-				_menuManager.ShowGameOverMenu( GameMode, _deadPlayer == false, 0, string.Empty, true );
+				_menuManager.ShowGameOverMenu( GameMode, _deadPlayer == false, _score, string.Empty, true );
 				_state = STATE.SHOWING_GAME_OVER;
 			}
 		}

@@ -162,7 +162,7 @@ public class EndingTests : IDisposable
 		shown = Play.Do("wait 3.1");
 		Assert.Contains("Ad shown: video", shown);
 		Assert.True(Play.Active("RestartButton"));
-		Assert.Equal("0", Play.Shown("ScoreValue"));
+		Assert.Equal("120", Play.Shown("ScoreValue"));
 		Play.Do("tap RestartButton\nwait 0.5");
 		Assert.True(Play.Active("LoadoutMenu"));
 	}
@@ -170,10 +170,11 @@ public class EndingTests : IDisposable
 	[Fact]
 	public void GameOverWhileAdsArePausedShowsTheMenuAtOnceWithTheBoardAndMainMenu()
 	{
-		Level();
+		Level(1, 40);
 		AdPostponer.Postpone(1);
 		string shown = KillHerd();
 		Assert.True(Play.Active("RestartButton"));
+		Assert.Equal("40", Play.Shown("ScoreValue"));
 		Assert.Contains("Play Games", Play.Do("tap HighscoreButton"));
 		shown += Play.Do("wait 4");
 		Assert.DoesNotContain("Ad shown", shown);
