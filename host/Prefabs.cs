@@ -12,6 +12,8 @@ public static class Prefabs
 	public const string POINTS = "Prefabs/ZombiesVsPirates/Points";
 	public const string FLYING_COIN = "Prefabs/ZombiesVsPirates/FlyingCoin";
 	public const string FLYING_CARD = "Prefabs/ZombiesVsPirates/FlyingCard";
+	/// <summary>The intros' triggers, a layer that the zombies' scanners do not touch (Scenes sets the matrix).</summary>
+	public const int INTRO_TRIGGER_LAYER = 8;
 
 	/// <summary>
 	/// What each hazard piece brings: P a pirate spawn point, A an animal spawn point, F a spawn point for a campfire, R a
@@ -257,6 +259,7 @@ public static class Prefabs
 		for (int i = 0; i < 2; i++)
 		{
 			GameObject trigger = Build.Obj("Triggers" + i, go, 2.4f - 0.4f * i, 0f);
+			trigger.layer = INTRO_TRIGGER_LAYER;
 			Build.Add<BoxCollider2D>(trigger, "_isTrigger", true).size = new Vector2(0.2f, 0.6f);
 			triggers[i] = Build.Add<AnimationTrigger>(trigger, "TriggerID", i);
 		}
@@ -273,6 +276,7 @@ public static class Prefabs
 	{
 		GameObject go = Piece("IntroAnimation2");
 		GameObject setter = Build.Obj("Animation", Build.Obj("Stage", go));
+		setter.layer = INTRO_TRIGGER_LAYER;
 		Build.Add<BoxCollider2D>(setter, "_isTrigger", true, "_offset", new Vector2(2.4f, 0f)).size = new Vector2(0.2f, 0.6f);
 		GameObject startGraphic = Build.Obj("ZombieStartGraphic", setter, 1f, 0f);
 		Build.Add<SpriteRenderer>(startGraphic).sprite = Blank("ZombieStart");

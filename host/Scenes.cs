@@ -8,5 +8,7 @@ public static class Scenes
 		MenuScenes.Register();
 		PlayScenes.Register();
 		ToolScenes.Register();
+		// The project's 2D layer collision matrix: a zombie's scanner finds what it fights, not the intros' triggers.
+		UnityEngine.Physics2D.IgnoreLayerCollision(FightPrefabs.UNBLOCK_LAYER, Prefabs.INTRO_TRIGGER_LAYER);
 	}
 }

@@ -134,6 +134,30 @@ namespace UnityEngine
 		public GameObject gameObject { get; }
 	}
 
+	/// <summary>The part of Unity's 2D layer collision matrix that the host sets: pairs of layers whose colliders never touch.</summary>
+	public static class Physics2D
+	{
+		private static readonly HashSet<int> _ignoredLayers = new HashSet<int>();
+
+		public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true)
+		{
+			if (ignore)
+				_ignoredLayers.Add(Pair(layer1, layer2));
+			else
+				_ignoredLayers.Remove(Pair(layer1, layer2));
+		}
+
+		public static bool GetIgnoreLayerCollision(int layer1, int layer2)
+		{
+			return _ignoredLayers.Contains(Pair(layer1, layer2));
+		}
+
+		private static int Pair(int layer1, int layer2)
+		{
+			return Math.Min(layer1, layer2) * 32 + Math.Max(layer1, layer2);
+		}
+	}
+
 	public static class Physics
 	{
 		/// <summary>A collider as it stands in the world: a circle (A = radius) or an upright box (A, B = half sizes).</summary>
@@ -279,7 +303,8 @@ namespace UnityEngine
 				for (int j = i + 1; j < shapes.Count && shapes[j].X - shapes[j].A <= a.X + a.A; j++)
 				{
 					Shape b = shapes[j];
-					if (a.Flat != b.Flat || (a.Body == null && b.Body == null) || ReferenceEquals(a.Body, b.Body) || !a.Overlaps(b))
+					if (a.Flat != b.Flat || (a.Body == null && b.Body == null) || ReferenceEquals(a.Body, b.Body) || !a.Overlaps(b)
+						|| (a.Flat && Physics2D.GetIgnoreLayerCollision(a.Collider.gameObject.layer, b.Collider.gameObject.layer)))
 						continue;
 					long key = Key(a.Collider, b.Collider);
 					if (_ignored.Contains(key))

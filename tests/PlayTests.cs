@@ -71,6 +71,18 @@ public class PlayTests
 	}
 
 	[Fact]
+	public void Level2sIntroStartsOnlyWhenItsTriggerReachesTheLeader()
+	{
+		Play.Level(1, 1);
+		string shown = "";
+		for (int i = 0; i < 500 && !shown.Contains("Start animation"); i++)
+			shown = Play.Do("frames 1");
+		Assert.Contains("Start animation", shown);
+		// The trigger sits 2.4 right of its object; the leader's shape is 0.5 round.
+		Assert.InRange(At("Zombie0").x - (At("Animation").x + 2.4f), 0f, 0.7f);
+	}
+
+	[Fact]
 	public void J8TapAreasAndArrowsSteerTheLeaderAndTheFollowersKeepThePyramid()
 	{
 		Level(0, 3);
