@@ -155,6 +155,8 @@ public static class PlayScenes
 		bomb.Bomb = true;
 		berserker.ChargeSpeed.Min = 0.5f;
 		berserker.ChargeSpeed.Max = 1f;
+		gun.ChargeSpeed.Min = 0.25f;
+		gun.ChargeSpeed.Max = 0.5f;
 		PirateProperties shield = Pirate(PirateProperties.NAME.SWORD_PIR_SHIELD_LOW, CellAI.BEHAVIOUR.STATIONARY, CellShapeList.SHAPE.PIRATE_1_SWORD, CellShapeList.SHAPE.PIRATE_2_SWORD);
 		PirateProperties bombShield = Pirate(PirateProperties.NAME.BOMB_PIR_SHIELD_LOW, CellAI.BEHAVIOUR.STATIONARY, CellShapeList.SHAPE.PIRATE_5);
 		shield.Shield = bombShield.Shield = bombShield.Bomb = true;

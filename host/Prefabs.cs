@@ -103,7 +103,8 @@ public static class Prefabs
 	{
 		GameObject go = Build.Obj(name);
 		Build.Add<SpriteRenderer>(go).sprite = Blank(name);
-		Build.Add<CircleCollider2D>(go).isTrigger = true;
+		// 0.6 round, so that a chaser's step still closes on a target that runs at the herd's pull-back.
+		Build.Add<CircleCollider2D>(go, "_isTrigger", true, "_radius", 0.6f);
 		Build.Add<CellCollider>(go);
 		string[] animations = null;
 		if (name.StartsWith("Zombie1_"))

@@ -130,7 +130,7 @@ public class FightTests
 		Assert.Matches("Bubble: (?!(Arg|Grr|Oink|Bwaak)!|[!?]\n)", shown);
 
 		Bring(NAME.GUN_PIRATE_STAY_LOW, -9f, herd.Root.Zombie.transform.position.y);
-		shown = Play.Do("wait 5");
+		shown = Play.Do("wait 3");
 		Assert.Contains("Sound 3", shown);
 		Assert.Contains("Sound 10", shown);
 		Assert.Equal("1", Play.Shown("HerdSizeValue"));

@@ -78,7 +78,7 @@ public class PlayTests
 		for (int i = 0; i < 500 && !shown.Contains("Start animation"); i++)
 			shown = Play.Do("frames 1");
 		Assert.Contains("Start animation", shown);
-		// The trigger sits 2.4 right of its object; the leader's shape is 0.5 round.
+		// The trigger sits 2.4 right of its object; the leader's shape is 0.6 round.
 		Assert.InRange(At("Zombie0").x - (At("Animation").x + 2.4f), 0f, 0.7f);
 	}
 
