@@ -62,8 +62,7 @@ public static class PlayScenes
 		// The HUD: level, blocks, score and difficulty always; the in-game panel (pause, power-ups) while playing.
 		GameObject hud = Build.Obj("MenuManager", view);
 		SpriteNumber money = Build.Number("Money", hud, -3f, 4.3f);
-		Build.Add<ScoreCatcher>(Build.Obj("ScoreCatcher", hud), "PointsText", Build.Number("PointsText", hud, 0f, 4.3f),
-			"HighScore", Build.Number("HighScore", hud, 0f, 3.6f), "PointsPrefab", Resources.Load<Points>(Prefabs.POINTS));
+		Score(hud);
 		GameObject ingame = Build.Obj("IngameMenu", hud);
 		Touch pause = Build.Button("PauseButton", ingame, 7.3f, 4.2f);
 		Touch[] powerUpButtons = new Touch[3];
@@ -142,6 +141,13 @@ public static class PlayScenes
 			"BackgroundPrefabs", new GameObject[] { null, null, Resources.Load(Prefabs.BEACH) as GameObject },
 			"_environmentContainer", Build.Obj("EnvironmentContainer"), "_endOfTheWorld", end,
 			"_difficultyText", Build.Label("DifficultyText", view, 3f, 4.3f));
+	}
+
+	/// <summary>The score, its labels and its rising "+N" prefab.</summary>
+	public static void Score(GameObject parent)
+	{
+		Build.Add<ScoreCatcher>(Build.Obj("ScoreCatcher", parent), "PointsText", Build.Number("PointsText", parent, 0f, 4.3f),
+			"HighScore", Build.Number("HighScore", parent, 0f, 3.6f), "PointsPrefab", Resources.Load<Points>(Prefabs.POINTS));
 	}
 
 	/// <summary>Every pirate the spawn points of the level pieces name.</summary>

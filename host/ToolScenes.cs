@@ -32,6 +32,7 @@ public static class ToolScenes
 		Label("QuitButton", tweakings, "Quit");
 		tweakings.SetActive(false);
 		Build.Add<ShowTweak>(Build.Obj("ShowTweak"), "_tweakings", tweakings);
+		PlayScenes.Score(null);
 	}
 
 	/// <summary>A spawned cell, awake at once: its Cell rolls a shape of its function from the spawner's set; money boxes and splitters keep quiet.</summary>

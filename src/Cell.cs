@@ -1022,6 +1022,11 @@ public class Cell : CellBase
 	void OnCellEnter(GameObject other)
 	{	
 		HitBySomething(other);
+		if (other.GetComponentInParent<Cell>() != null)
+		{
+			SetEnteringCell(other);
+			_cellEnter = true;
+		}
 	}
 
     void HitBySomething(GameObject other)

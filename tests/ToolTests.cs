@@ -105,12 +105,20 @@ public class ToolTests : System.IDisposable
 		EnvironmentSettings.Speed = 0f;
 		Play.Start("prototype");
 		Play.Do("frames 1\ncall CellSpawner Go\nwait 2");
-		CellAI[] cells = Engine.Objects.Select(o => o.GetComponent<CellAI>()).Where(c => c != null).ToArray();
+		// The spawner's own cells (split halves aside), listed as sent.
+		CellAI[] cells = ((System.Collections.IEnumerable)typeof(CellSpawner).GetField("_cells", BindingFlags.Instance | BindingFlags.NonPublic)
+			.GetValue(Find<CellSpawner>("CellSpawner"))).Cast<CellAI>().Where(c => c != null).ToArray();
 		Assert.InRange(cells.Length, 10, 14);
 		Assert.All(cells, c => Assert.Contains(c.name, new[] { "AICell(Clone)", "MoneyBox(Clone)", "Splitter(Clone)" }));
 		Assert.All(cells, c => Assert.InRange(c.transform.position.y, -4.5f, 4.5f));
-		// The first cell has moved for about 1.8 s at 1 to 1.9 units a second.
-		Assert.InRange(cells[0].transform.position.x, -4.3f, -2.4f);
+		// Each cell still going moves right at 1 to 1.9 units a second; an eaten one stops.
+		CellAI[] going = cells.Where(c => c.GetComponent<Cell>().IsActive()).ToArray();
+		float[] from = going.Select(c => c.transform.position.x).ToArray();
+		Play.Do("frames 1");
+		Assert.NotEmpty(going);
+		for (int i = 0; i < going.Length; i++)
+			if (going[i] != null && going[i].GetComponent<Cell>().IsActive())
+				Assert.InRange((going[i].transform.position.x - from[i]) / Time.deltaTime, 1f, 1.9f);
 
 		Play.Do("key Escape");
 		Assert.True(Engine.Find("Tweakings").activeSelf);
@@ -123,6 +131,37 @@ public class ToolTests : System.IDisposable
 		Assert.Equal("controltest", SceneManager.GetActiveScene().name);
 		Play.Do("scene prototype\ncall ShowTweak OnQuit");
 		Assert.True(Engine.QuitRequested);
+	}
+
+	/// <summary>A cell of the prototype as the spawner sends it, at a set mass (a splitter keeps its own) and speed.</summary>
+	static Cell Send(string prefab, float x, float y, float mass = 0f)
+	{
+		GameObject go = Object.Instantiate(Resources.Load(prefab), new Vector3(x, y, 0f), Quaternion.identity) as GameObject;
+		if (mass > 0f)
+			go.GetComponent<Cell>().SetMass(mass);
+		go.GetComponent<CellAI>().SetSpeedMode(CellAI.SPEED_MODE.SET, 1f, 1f);
+		return go.GetComponent<Cell>();
+	}
+
+	[Fact]
+	public void CellsThatMeetEatTheLighterAndSplitOnASplitterAsFarApartAsTheControlTestSays()
+	{
+		EnvironmentSettings.Speed = 0f;
+		Play.Start("controltest");
+		Play.Do("frames 1\ntype SplitFactorInput 4\ncall ControlTweak OnSplitFactor\ncall ControlTweak OnBack\nframes 1");
+		Cell light = Send("Prefabs/AICell", -3f, 0f, 100f), heavy = Send("Prefabs/AICell", -2.7f, 0f, 400f);
+		Cell splitter = Send("Prefabs/Splitter", -3f, 3f), whole = Send("Prefabs/AICell", -2.7f, 3f, 200f);
+		string shown = Play.Do("wait 2");
+		Assert.False(light.IsActive());
+		Assert.Equal(450f, heavy.Mass);
+		Assert.False(splitter.IsActive());
+		Assert.False(whole.IsActive());
+		Cell[] halves = Engine.Objects.Select(o => o.GetComponent<Cell>()).Where(c => c != null && c.IsActive() && c != heavy).ToArray();
+		Assert.Equal(new[] { 100f, 100f }, halves.Select(c => c.Mass));
+		// sqrt(200 / 2) * 0.04 * 4 apart.
+		Assert.Equal(1.6f, System.Math.Abs(halves[0].transform.position.y - halves[1].transform.position.y), 1);
+		Assert.DoesNotContain("Exception", shown);
+		Assert.Equal("30", Play.Shown("PointsText"));
 	}
 
 	[Fact]
