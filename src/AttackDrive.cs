@@ -46,12 +46,12 @@ public class AttackDrive : MonoBehaviour {
 				_attack = false;
 				
 				if(_spriteAnimator == null) {
-					// The animator is looked up lazily among siblings under the parent, together
-					// with its hit collider.
+					// The animator, unless set in the inspector, is looked up lazily among siblings
+					// under the parent; its hit collider is looked up with it either way.
 					_spriteAnimator = transform.parent.GetComponentInChildren<SpriteAnimator>();
-					if(_spriteAnimator != null) {
-						_collider = _spriteAnimator.GetComponentInChildren<BoxCollider>(true);
-					}
+				}
+				if(_spriteAnimator != null && _collider == null) {
+					_collider = _spriteAnimator.GetComponentInChildren<BoxCollider>(true);
 				}
 				
 				if(_spriteAnimator != null) {

@@ -137,7 +137,7 @@ public class Bomb : MonoBehaviour {
 		// midpoint, back to 0 at landing. A ThrowDistance of zero divides by zero.
 		float a = Amplitude * Mathf.Sin(_currentDistance / ThrowDistance * Mathf.PI);
 
-		_offset.x = s + Time.deltaTime;
+		_offset.x = s;
 		// Only the change in height is applied, because Translate moves relative to the current
 		// position.
 		_offset.y = a - _lastAmplitude;

@@ -294,9 +294,11 @@ public class CellAI : MonoBehaviour
                     if (Time.timeSinceLevelLoad >= _timeToAttack)
                     {
                         _timeToStopAttacking = Time.timeSinceLevelLoad + _attackDuration;
-                        // Uses _animator without a null check; the blade collider further down
-                        // depends on this animation index.
-                        _animator.Play(2, true);
+                        // The blade collider further down depends on this animation index.
+                        if (_animator != null)
+                        {
+                            _animator.Play(2, true);
+                        }
                         _attacking = true;
                         fired = true;
                         SoundManager.PlaySound(6);
@@ -496,7 +498,10 @@ public class CellAI : MonoBehaviour
                             // The stop length is drawn from 1 to 2 s and the run length from 1 to
                             // 5 s by default.
                             _timeToMove = Time.timeSinceLevelLoad + Random.Range(_stopTimeMin, _stopTimeMax);
-                            _animator.Play(0, false);
+                            if (_animator != null)
+                            {
+                                _animator.Play(0, false);
+                            }
                             _behaviourState = BEHAVIOUR_STATE.STANDING_STILL;
                         }
                     }
@@ -511,7 +516,10 @@ public class CellAI : MonoBehaviour
                         if (Time.timeSinceLevelLoad >= _timeToMove)
                         {
                             _timeToStop = Time.timeSinceLevelLoad + Random.Range(_moveTimeMin, _moveTimeMax);
-                            _animator.Play(1, false);
+                            if (_animator != null)
+                            {
+                                _animator.Play(1, false);
+                            }
                             _behaviourState = BEHAVIOUR_STATE.MOVING;
                         }
                     }
@@ -588,6 +596,11 @@ public class CellAI : MonoBehaviour
         }
 
         ai._speedX = _speedX;
+        // SET wakes at its minimum speed, so a SET child takes the parent's pace as that.
+        if (ai.SpeedMode == SPEED_MODE.SET)
+        {
+            ai._minSpeed = _speedX;
+        }
         // Go makes the child skip waiting in IDLE; its mass change may still recompute speed in
         // MASS_DRIVEN mode.
         ai.Go();

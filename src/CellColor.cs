@@ -63,8 +63,6 @@ public class CellColor : MonoBehaviour
             green = 1 - (((mass) - (range1 + range2 + range3)) / ((10000) - (range1 + range2 + range3)));
         }
 
-        // Blue and green are passed in swapped positions, so the blue variable drives the green
-        // channel and the green variable drives the blue one.
-        _renderer.material.color = new Color(red, blue, green);
+        _renderer.material.color = new Color(red, green, blue);
     }
 }

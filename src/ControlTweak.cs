@@ -39,10 +39,10 @@ public class ControlTweak : MonoBehaviour {
 
 	void Update () {
 		_cell.SetMass(_massSlider.value);
-		// The text fields are parsed every frame; float.Parse throws if a field is empty or not a
-		// number.
-		_cell.SetFallProperties(float.Parse(_fallMinText.text), float.Parse(_fallMaxText.text), _fallMassSlider.value);
-		_cell.SetRiseProperties(float.Parse(_riseMinText.text), float.Parse(_riseMaxText.text), _riseMassSlider.value);
+		// The text fields are parsed every frame; a field that is empty or not a number keeps the
+		// cell's current value.
+		_cell.SetFallProperties(Parse(_fallMinText, _cell.FallSpeedMin), Parse(_fallMaxText, _cell.FallSpeedMax), _fallMassSlider.value);
+		_cell.SetRiseProperties(Parse(_riseMinText, _cell.RiseSpeedMin), Parse(_riseMaxText, _cell.RiseSpeedMax), _riseMassSlider.value);
 		_massText.text = _massSlider.value.ToString();
 		_riseMassText.text = _riseMassSlider.value.ToString();
 		_fallMassText.text = _fallMassSlider.value.ToString();
@@ -63,12 +63,12 @@ public class ControlTweak : MonoBehaviour {
 	}
 
 	public void OnSave() {
-		GameSettings.RiseSpeedMin.Set(float.Parse(_riseMinText.text));
-		GameSettings.RiseSpeedMax.Set(float.Parse(_riseMaxText.text));
+		GameSettings.RiseSpeedMin.Set(Parse(_riseMinText, _cell.RiseSpeedMin));
+		GameSettings.RiseSpeedMax.Set(Parse(_riseMaxText, _cell.RiseSpeedMax));
 		GameSettings.RiseSpeedMass.Set(_riseMassSlider.value);
 
-		GameSettings.FallSpeedMin.Set(float.Parse(_fallMinText.text));
-		GameSettings.FallSpeedMax.Set(float.Parse(_fallMaxText.text));
+		GameSettings.FallSpeedMin.Set(Parse(_fallMinText, _cell.FallSpeedMin));
+		GameSettings.FallSpeedMax.Set(Parse(_fallMaxText, _cell.FallSpeedMax));
 		GameSettings.FallSpeedMass.Set(_fallMassSlider.value);
 
 		// The split factor is only taken from its input through OnSplitFactor; text not yet
@@ -77,6 +77,11 @@ public class ControlTweak : MonoBehaviour {
 	}
 
 	public void OnSplitFactor() {
-		_splitFactor = float.Parse(_splitFactorInput.text);
+		_splitFactor = Parse(_splitFactorInput, _splitFactor);
+	}
+
+	float Parse(InputField field, float current) {
+		float value;
+		return float.TryParse(field.text, out value) ? value : current;
 	}
 }

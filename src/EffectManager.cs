@@ -102,11 +102,11 @@ public class EffectManager : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Silently ignored until the manager has run its first Update.
+	/// Silently ignored until the manager is READY.
 	/// </summary>
 	public static void RequestSpawn( EFFECT effect, Vector3 position, Transform parent = null )
 	{
-		if( _instance != null )
+		if( _instance != null && _instance._state == STATE.READY )
 		{
 			_instance.Spawn( effect, position, parent );
 		}

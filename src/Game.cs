@@ -133,6 +133,7 @@ public class Game : MonoBehaviour
 	private bool _deadPlayer;
 
 	private bool _startAnimation;
+	private bool _startSizeGiven;
 
 	/// <summary>
 	/// State to return to on resume; only IDLE or STORMING_BEACH are ever stored.
@@ -329,9 +330,11 @@ public class Game : MonoBehaviour
 				// respawned into play.
 				_timeToBeMortal = _invinciblePeriod + Time.timeSinceLevelLoad;
 
-				// The player starts with one member, so HerdStartSize 3 adds two.
-				if( Loadout.HerdStartSize > 1 )
+				// The player starts with one member, so HerdStartSize 3 adds two, after the first
+				// animation only.
+				if( Loadout.HerdStartSize > 1 && !_startSizeGiven )
 				{
+					_startSizeGiven = true;
 					for( int i = 1; i < Loadout.HerdStartSize; ++i )
 					{
 						_player.IncreaseHerd();

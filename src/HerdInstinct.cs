@@ -45,7 +45,7 @@ public class HerdInstinct : MonoBehaviour {
 			Offset = _wanderOffset;
 		}else{
 			// With no target, x heads for the offset alone while y and z stay put.
-			_newPos = Vector3.Lerp(transform.position, new Vector3(_offset.x, transform.position.y, transform.position.y), _speed * Time.fixedDeltaTime);
+			_newPos = Vector3.Lerp(transform.position, new Vector3(_offset.x, transform.position.y, transform.position.z), _speed * Time.fixedDeltaTime);
 			Offset = Vector2.zero;
 		}
 		

@@ -171,11 +171,11 @@ public class KeepTargetInView : MonoBehaviour
 
     /// <summary>
     /// Borders keep the camera's view inside _top and _bottom, measured from the viewport top edge
-    /// at depth 10; call it again after the screen or those markers change.
+    /// at depth 10 above the camera; call it again after the screen or those markers change.
     /// </summary>
     public void RecalculateVerticalBorders()
     {
-        float viewportOffsetY = _camera.ViewportToWorldPoint(new Vector3(0f, 1f, 10f)).y;
+        float viewportOffsetY = _camera.ViewportToWorldPoint(new Vector3(0f, 1f, 10f)).y - _camera.transform.position.y;
 
         _maxY = _top.position.y - viewportOffsetY;
         _minY = _bottom.position.y + viewportOffsetY;

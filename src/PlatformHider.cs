@@ -8,15 +8,14 @@ public class PlatformHider : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 
-		// Hides the object on the chosen platforms. The WindowsPhone flag is checked against the
-		// desktop Windows player.
+		// Hides the object on the chosen platforms.
 		if((Application.platform == RuntimePlatform.Android && HideForAndroid)
 		   || 
 		   ((Application.platform == RuntimePlatform.WindowsWebPlayer || Application.platform == RuntimePlatform.OSXWebPlayer || Application.platform == RuntimePlatform.WebGLPlayer) && HideForWebPlayer)
 		   || 
 		   (Application.platform == RuntimePlatform.IPhonePlayer && HideForIOS)
 		   ||
-		   (Application.platform == RuntimePlatform.WindowsPlayer && HideForWindowsPhone)
+		   (Application.platform == RuntimePlatform.WP8Player && HideForWindowsPhone)
 		   ) {
 			gameObject.SetActive(false);
 		}

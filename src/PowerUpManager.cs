@@ -172,4 +172,8 @@ public class PowerUpManager : MonoBehaviour {
 	void Arrived () {
 		_arrived = true;
 	}
+
+	void OnDestroy () {
+		CardCatcher.OnCardArrived -= Arrived;
+	}
 }

@@ -23,9 +23,9 @@ public class ResolutionSetter : MonoBehaviour {
 			}
 		}
 		else {
-			if(height > MaxHeight) {
-				h = MaxHeight;
-				w = (MaxHeight * width) / height;
+			if(height > MaxWidth) {
+				h = MaxWidth;
+				w = (MaxWidth * width) / height;
 				Screen.SetResolution(w, h, true);
 			}
 		}

@@ -78,7 +78,8 @@ public class ScoreStore
     {
         get
         {
-            return TimeToString(GigantusTime);
+            // With nothing saved yet the time reads as zero, as an unsaved survival time does.
+            return TimeToString(float.IsInfinity(GigantusTime) ? 0f : GigantusTime);
         }
     }
 
@@ -87,6 +88,8 @@ public class ScoreStore
     /// </summary>
     public static string TimeToString(float time)
     {
+        // Rounded to hundredths first, so 59.996 carries into the minutes as "01:00.00" would.
+        time = Mathf.Round(time * 100f) / 100f;
         float seconds = time % 60;
         int hours = (int)(time / 3600);
         int minutes = (int)((time / 60) % 60);

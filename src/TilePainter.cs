@@ -24,8 +24,7 @@ public class TilePainter : MonoBehaviour
         GameObject game;
         int x = 0;
         int y = 0;
-        // Room for at most 255 tiles.
-        _sprites = new SpriteRenderer[255];
+        _sprites = new SpriteRenderer[Tiles.Tiles.Length];
         for (int i = 0; i < Tiles.Tiles.Length; i++)
         {
             game = new GameObject();

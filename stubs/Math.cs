@@ -206,6 +206,7 @@ namespace UnityEngine
 		public static float Tan(float f) { return (float)Math.Tan(f); }
 		public static float Atan(float f) { return (float)Math.Atan(f); }
 		public static float Sqrt(float f) { return (float)Math.Sqrt(f); }
+		public static float Round(float f) { return (float)Math.Round(f); }
 	}
 
 	/// <summary>One shared generator for the whole game, as in Unity.</summary>

@@ -89,7 +89,7 @@ namespace UnityEngine
 		private static string _dataPath;
 		private static string _persistentDataPath;
 
-		public static RuntimePlatform platform { get { return RuntimePlatform.WindowsPlayer; } }
+		public static RuntimePlatform platform { get; set; } = RuntimePlatform.WindowsPlayer;
 
 		public static int targetFrameRate { get; set; } = -1;
 
@@ -157,6 +157,7 @@ namespace UnityEngine
 		WindowsWebPlayer,
 		IPhonePlayer,
 		Android,
-		WebGLPlayer
+		WebGLPlayer,
+		WP8Player
 	}
 }

@@ -516,8 +516,8 @@ public class FightTests
 	public void ABombArcsOverItsThrowDistanceThenBlastsWhatIsInRangeAndGoes()
 	{
 		Arena();
-		Cell near = Spawn(ZOMBIE, 3.5f, 0f, CellShapeList.SHAPE.ZOMBIE_1_1, SETTINGS.PLAYER_GROUP);
-		Cell far = Spawn(ZOMBIE, 3f, 2.5f, CellShapeList.SHAPE.ZOMBIE_1_1, SETTINGS.PLAYER_GROUP);
+		Cell near = Spawn(ZOMBIE, 2.5f, 0f, CellShapeList.SHAPE.ZOMBIE_1_1, SETTINGS.PLAYER_GROUP);
+		Cell far = Spawn(ZOMBIE, 2f, 2.5f, CellShapeList.SHAPE.ZOMBIE_1_1, SETTINGS.PLAYER_GROUP);
 		Play.Do("wait 2.1");
 		Bomb bomb = (Object.Instantiate(PirateList.BombPrefab, Vector3.zero, Quaternion.identity) as GameObject).GetComponent<Bomb>();
 		float top = 0f, topX = 0f;
@@ -531,8 +531,8 @@ public class FightTests
 			}
 		}
 		Assert.Equal(1f, top, 2);
-		Assert.Equal(1.5f, topX, 1);
-		Assert.InRange(bomb.transform.position.x, 2.95f, 3.1f);
+		Assert.Equal(1f, topX, 1);
+		Assert.InRange(bomb.transform.position.x, 1.95f, 2.1f);
 		Assert.InRange(bomb.transform.position.y, -0.1f, 0.01f);
 		Assert.DoesNotContain("EXPLOSION", Play.Do("wait 0.9"));
 		Assert.Contains("Sound SOUND_EFFECT_BOMB_EXPLOSION", Play.Do("wait 0.2"));

@@ -83,6 +83,22 @@ public class PlayTests
 	}
 
 	[Fact]
+	public void AnAnimationMetInPlayStopsTheHerdUntilSkippedButGivesNoSecondStartHerd()
+	{
+		Play.Level(0, 3);
+		Play.Do("wait 7\ntap SkipButton\nframes 2");
+		Assert.Equal("3", Play.Shown("HerdSizeValue"));
+		Vector3 leader = At("Zombie0");
+		GameObject piece = UnityEngine.Object.Instantiate(Resources.Load(Prefabs.LEVEL_TILES + "IntroAnimation2"), leader - new Vector3(2.4f, 0f, 0f), Quaternion.identity) as GameObject;
+		Engine.Find("BackgroundScroller").GetComponent<BackgroundScroller>().OnIncomingAnimation(piece.GetComponentInChildren<AnimatorSetter>());
+		Play.Do("frames 2");
+		Assert.True(Engine.Find("IntroMenu").activeInHierarchy);
+		Play.Do("tap SkipButton\nframes 2");
+		Assert.True(Engine.Find("IngameMenu").activeInHierarchy);
+		Assert.Equal("3", Play.Shown("HerdSizeValue"));
+	}
+
+	[Fact]
 	public void J8TapAreasAndArrowsSteerTheLeaderAndTheFollowersKeepThePyramid()
 	{
 		Level(0, 3);

@@ -234,6 +234,9 @@ public class ToolTests : System.IDisposable
 		Assert.Equal(1500f, cell.Mass);
 		Assert.Equal(1.25f, cell.RiseSpeed, 4);
 		Assert.Equal("1500", Play.Shown("MassText"));
+		// A cleared field keeps the cell's value, on screen and when saved, and the rest goes on.
+		Play.Do("type RiseMaxText\ntype MassSlider 900\nframes 1");
+		Assert.Equal("900", Play.Shown("MassText"));
 
 		Play.Do("type SplitFactorInput 3\ncall ControlTweak OnSplitFactor\ncall ControlTweak OnBack");
 		Assert.Equal("prototype", SceneManager.GetActiveScene().name);
@@ -256,15 +259,22 @@ public class ToolTests : System.IDisposable
 		Assert.Equal(2, log.Split('\n').Count(l => l == "Enter Orbiter"));
 		Assert.Null(Engine.Find("SelfDestruct"));
 		Assert.True(Engine.Find("QuitButton").activeSelf);
-		Assert.False(Engine.Find("RateButton").activeSelf);
+		Assert.True(Engine.Find("RateButton").activeSelf);
 		Assert.Equal(-8.333f, Engine.Find("Left").transform.position.x, 2);
 		Assert.Equal(43.9f, Find<CameraAspectRatioScanner>("Camera").Angle, 1);
 		Assert.Equal(360f - 43.9f, Engine.Find("CameraBorderLeft").transform.localRotation.eulerAngles.y, 1);
 		Assert.Equal("UI", Find<MeshRenderer>("SortedLabel").sortingLayerName);
 		Assert.Equal(50, Application.targetFrameRate);
-		Assert.Equal(new Color(0f, 1f, 0.5f), Find<SpriteRenderer>("CellColor").material.color);
+		// Light cells are blue turning cyan: a mass of 75 is half way.
+		Assert.Equal(new Color(0f, 0.5f, 1f), Find<SpriteRenderer>("CellColor").material.color);
 		// Red climbs 0.0025 a second toward the second colour.
 		Assert.InRange(Find<SpriteRenderer>("Background").material.color.r, 0.009f, 0.011f);
 		Assert.True(Find<Animator>("Animator").GetBool("attack"));
+
+		// The Windows Phone flag hides on a Windows Phone, not on desktop Windows.
+		Application.platform = RuntimePlatform.WP8Player;
+		Play.Do("scene helpers\nframes 1");
+		Application.platform = RuntimePlatform.WindowsPlayer;
+		Assert.False(Engine.Find("RateButton").activeSelf);
 	}
 }

@@ -112,6 +112,7 @@ namespace Ixrito.Animation {
 				_returnToPreviousAnimation = returnToPreviousAnimation;
 				_newAnimation = animation;
 				_play = true;
+				_stop = false;
 			}
 		}
 
