@@ -312,6 +312,7 @@ public class EndingTests : IDisposable
 	{
 		Play.Start();
 		Assert.Equal(float.PositiveInfinity, ScoreStore.GigantusTime);
+		Assert.Equal("00:00:00.00", ScoreStore.GigantusString);
 		ScoreStore.MassScore = 50;
 		ScoreStore.MassScore = 30;
 		ScoreStore.GigantusTime = 80f;

@@ -219,6 +219,27 @@ public class FightTests
 	}
 
 	[Fact]
+	public void AZombieWhoseAnimatorIsSetInTheInspectorStrikesWithItsClawOnTheEventFrame()
+	{
+		Arena();
+		Cell zombie = Spawn(ZOMBIE, 0f, 0f, CellShapeList.SHAPE.ZOMBIE_1_1, SETTINGS.PLAYER_GROUP);
+		Play.Do("frames 3");
+		SpriteAnimator animator = zombie.GetComponentInChildren<SpriteAnimator>();
+		Build.Set(zombie.GetComponentInChildren<AttackDrive>(), "_spriteAnimator", animator);
+		BoxCollider claw = animator.GetComponentInChildren<BoxCollider>(true);
+		zombie.GetComponentInChildren<AttackDrive>().StartAttack();
+		string shown = "";
+		int clawOut = 0;
+		for (int i = 0; i < 30; i++)
+		{
+			shown += Play.Do("frames 1");
+			clawOut += claw.enabled ? 1 : 0;
+		}
+		Assert.DoesNotContain("Exception", shown);
+		Assert.InRange(clawOut, 1, 6);
+	}
+
+	[Fact]
 	public void EntryImmunityBlinksAndAShieldTurnsHitsAwayUntilBroken()
 	{
 		Arena();
@@ -372,6 +393,23 @@ public class FightTests
 		Assert.Equal(bladeOut[0] + 2.5f, bladeOut.Find(t => t > bladeOut[0] + 1f), 1);
 		Assert.Equal(2, bombs.Count);
 		Assert.Equal(3, Engine.Objects.Count(go => go.name == "Bullet(Clone)"));
+	}
+
+	[Fact]
+	public void APirateWithoutAnAnimatorStillSwingsStopsAndGoes()
+	{
+		Arena();
+		CellAI swordsman = Pirate(CellAI.BEHAVIOUR.STOP_N_GO, CellShapeList.SHAPE.PIRATE_1_SWORD, 0f);
+		swordsman.SetAttackRate(2f, 0.5f, 2f);
+		Play.Do("frames 3");
+		// As a shape without an animator leaves them after the wake-time lookup.
+		Build.Set(swordsman, "_animator", null);
+		Build.Set(swordsman, "_collider", null);
+		Touch(swordsman, FightPrefabs.UNBLOCK_LAYER);
+		string shown = Play.Do("wait 3");
+		Assert.Contains("Sound 6", shown);
+		Assert.DoesNotContain("Exception", shown);
+		Assert.InRange(swordsman.transform.position.x, 0.5f, 3f);
 	}
 
 	[Fact]

@@ -114,6 +114,11 @@ public class PlayTests
 		Assert.InRange(At("Zombie2").y - leader.y, -1.2f, -0.2f);
 		Assert.InRange(At("Zombie1").x - leader.x, 0.2f, 1.2f);
 		Assert.True(At("MainCamera").y > 0.2f);
+		// Borders found again with the camera up are those found at the start, with the camera at 0.
+		KeepTargetInView tracker = Engine.Find("MainCamera").GetComponent<KeepTargetInView>();
+		float top = Field<float>(tracker, "_maxY");
+		tracker.RecalculateVerticalBorders();
+		Assert.Equal(top, Field<float>(tracker, "_maxY"), 3);
 		Play.Do("key DownArrow 1");
 		Assert.InRange(leader.y - At("Zombie0").y, 0.9f, 1.1f);
 		Assert.Equal("3", Play.Shown("HerdSizeValue"));

@@ -160,6 +160,10 @@ public class ToolTests : System.IDisposable
 		Assert.Equal(new[] { 100f, 100f }, halves.Select(c => c.Mass));
 		// sqrt(200 / 2) * 0.04 * 4 apart.
 		Assert.Equal(1.6f, System.Math.Abs(halves[0].transform.position.y - halves[1].transform.position.y), 1);
+		// The halves keep the whole's pace of 1.
+		float x = halves[0].transform.position.x;
+		shown += Play.Do("wait 1");
+		Assert.Equal(1f, halves[0].transform.position.x - x, 1);
 		Assert.DoesNotContain("Exception", shown);
 		Assert.Equal("30", Play.Shown("PointsText"));
 	}
