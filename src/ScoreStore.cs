@@ -88,7 +88,7 @@ public class ScoreStore
     /// </summary>
     public static string TimeToString(float time)
     {
-        // Rounded to hundredths first, so 59.996 carries into the minutes as "01:00.00" would.
+        // Rounded to hundredths first, as the seconds are shown, so 59.996 carries into the minutes.
         time = Mathf.Round(time * 100f) / 100f;
         float seconds = time % 60;
         int hours = (int)(time / 3600);
