@@ -50,11 +50,11 @@ public class AttackDrive : MonoBehaviour {
 					// under the parent; its hit collider is looked up with it either way.
 					_spriteAnimator = transform.parent.GetComponentInChildren<SpriteAnimator>();
 				}
-				if(_spriteAnimator != null && _collider == null) {
-					_collider = _spriteAnimator.GetComponentInChildren<BoxCollider>(true);
-				}
 				
 				if(_spriteAnimator != null) {
+					if(_collider == null) {
+						_collider = _spriteAnimator.GetComponentInChildren<BoxCollider>(true);
+					}
 					_spriteAnimator.Play((int)SpriteAnimator.ANIMATION_STATE.ATTACK, true);
 					SoundManager.PlaySound(6);
 					_state = STATE.ATTACKING;

@@ -79,7 +79,8 @@ public class ScoreStore
         get
         {
             // With nothing saved yet the time reads as zero, as an unsaved survival time does.
-            return TimeToString(float.IsInfinity(GigantusTime) ? 0f : GigantusTime);
+            float time = GigantusTime;
+            return TimeToString(float.IsInfinity(time) ? 0f : time);
         }
     }
 

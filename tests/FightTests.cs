@@ -225,9 +225,10 @@ public class FightTests
 		Cell zombie = Spawn(ZOMBIE, 0f, 0f, CellShapeList.SHAPE.ZOMBIE_1_1, SETTINGS.PLAYER_GROUP);
 		Play.Do("frames 3");
 		SpriteAnimator animator = zombie.GetComponentInChildren<SpriteAnimator>();
-		Build.Set(zombie.GetComponentInChildren<AttackDrive>(), "_spriteAnimator", animator);
+		AttackDrive drive = zombie.GetComponentInChildren<AttackDrive>();
+		Build.Set(drive, "_spriteAnimator", animator);
 		BoxCollider claw = animator.GetComponentInChildren<BoxCollider>(true);
-		zombie.GetComponentInChildren<AttackDrive>().StartAttack();
+		drive.StartAttack();
 		string shown = "";
 		int clawOut = 0;
 		for (int i = 0; i < 30; i++)
