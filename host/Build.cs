@@ -6,7 +6,7 @@ using Ixrito.UI;
 
 public static class Build
 {
-	/// <summary>A new object, named as DESIGN.md says (after the field that holds it), under a parent, at a local position.</summary>
+	/// <summary>A new object, named after the field that holds it, under a parent, at a local position.</summary>
 	public static GameObject Obj(string name, GameObject parent = null, float x = 0f, float y = 0f)
 	{
 		GameObject go = new GameObject(name);

@@ -73,8 +73,7 @@ public static class FightPrefabs
 		GameObject go = Art(name, piece, x, y);
 		go.layer = TARGET_LAYER;
 		Build.Add<BoxCollider2D>(go, "_isTrigger", true);
-		DestructableObject part = Destructable(go, effect);
-		part._health = 5f;
+		Destructable(go, effect)._health = 5f;
 	}
 
 	/// <summary>The part that takes the hits, under what it destroys, which is under what holds the effect.</summary>

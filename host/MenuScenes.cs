@@ -87,14 +87,14 @@ public static class MenuScenes
 		resetScore.name = "ResetScore";
 		Touch back = Build.Button("BackButton", loadout, -6f, -4f, 0, 2f, 1f);
 		Word(Texts.TEXTS.BACK, back.gameObject);
-		Touch go = Build.Button("GoButton", loadout, 6f, -4f, 0, 2f, 1f);
-		Word(Texts.TEXTS.GO, go.gameObject);
+		Touch goButton = Build.Button("GoButton", loadout, 6f, -4f, 0, 2f, 1f);
+		Word(Texts.TEXTS.GO, goButton.gameObject);
 		// The prices are drawn in the scene; nothing in the code sets them.
 		SpriteNumber adCost = Build.Number("RemoveAdCost", ads.gameObject, 0f, -0.6f);
 		adCost.SetNumber(300);
 		SpriteNumber herdCost = Build.Number("BiggerHerdCost", herd.gameObject, 0f, -0.6f);
 		herdCost.SetNumber(200);
-		return Build.Add<LoadoutMenu>(loadout, "_money", money, "_backButton", back, "_skinButton", skinButton, "_goButton", go,
+		return Build.Add<LoadoutMenu>(loadout, "_money", money, "_backButton", back, "_skinButton", skinButton, "_goButton", goButton,
 			"_nextLevelButton", next, "_previousLevelButton", previous, "_biggerHerdButton", herd, "_removeAdsButton", ads,
 			"_skin", skins,
 			"_removeAdsCheckMark", Build.Obj("RemoveAdsCheckMark", ads.gameObject, 1.2f, 0f),

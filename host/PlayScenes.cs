@@ -42,7 +42,7 @@ public static class PlayScenes
 		Build.Add<SpriteAnimationManager>(Build.Obj("SpriteAnimationManager"));
 		Build.Add<PirateList>(Build.Obj("PirateList"), "_pirate", Pirates());
 		Build.Add<EffectManager>(Build.Obj("EffectManager"));
-		Sprite[] cards = new Sprite[4];
+		Sprite[] cards = new Sprite[(int)PowerUpManager.POWER_UP.TOTAL];
 		for (int i = 0; i < cards.Length; i++)
 			cards[i] = Prefabs.Blank(((PowerUpManager.POWER_UP)i).ToString());
 		Build.Add<PowerUpManager>(Build.Obj("PowerUpManager"), "_background", cards, "_powerUps", new System.Collections.Generic.List<PowerUpManager.POWER_UP>());

@@ -39,7 +39,7 @@ public static class Prefabs
 			string path = CellShapeList.ShapePrefab(shape);
 			Engine.RegisterPrefab(path, () => Shape(path.Substring(path.LastIndexOf('/') + 1)));
 		}
-		for (int i = 0; i < 16; i++)
+		for (int i = 0; i < _hazardEnemies.Length; i++)
 		{
 			int index = i;
 			Engine.RegisterPrefab(LEVEL_TILES + "Hazard" + i, () => Hazard(index));

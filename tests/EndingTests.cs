@@ -8,7 +8,7 @@ using Ixrito.Advertisements;
 using Ixrito.Core;
 using Xunit;
 
-/// <summary>Ending a level (J14-J17): level complete, game over, pause, scores and the board, and the rules they rest on.</summary>
+/// <summary>Ending a level: level complete, game over, pause, scores and the board, and the rules they rest on.</summary>
 public class EndingTests : IDisposable
 {
 	public EndingTests()
@@ -98,7 +98,7 @@ public class EndingTests : IDisposable
 	}
 
 	[Fact]
-	public void J14TheHerdAtTargetStormsTheBeachThenTheEndMenuScoresUnlocksPaysOnceAndGoesOn()
+	public void TheHerdAtTargetStormsTheBeachThenTheEndMenuScoresUnlocksPaysOnceAndGoesOn()
 	{
 		Level();
 		PlayGamesPlatform.Instance.Authenticate(null);
@@ -147,7 +147,7 @@ public class EndingTests : IDisposable
 	}
 
 	[Fact]
-	public void J15TheLastZombieDyingEndsTheRunThenTheAdThenTheMenuWhoseRestartOpensTheLoadout()
+	public void TheLastZombieDyingEndsTheRunThenTheAdThenTheMenuWhoseRestartOpensTheLoadout()
 	{
 		Level(3, 120);
 		Assert.True(Play.Active("MusicLoop"));
@@ -183,7 +183,7 @@ public class EndingTests : IDisposable
 	}
 
 	[Fact]
-	public void J16PauseFreezesPlayUntilResumedAndItsMenuTogglesSoundShowsTheBoardAndRestarts()
+	public void PauseFreezesPlayUntilResumedAndItsMenuTogglesSoundShowsTheBoardAndRestarts()
 	{
 		Level();
 		Transform scroller = Engine.Find("BackgroundScroller").transform;
@@ -227,7 +227,7 @@ public class EndingTests : IDisposable
 	}
 
 	[Fact]
-	public void J17ScoreCountsUpWithRisingLabelsAndReachesTheSignedInBoardAndTheFile()
+	public void ScoreCountsUpWithRisingLabelsAndReachesTheSignedInBoardAndTheFile()
 	{
 		Play.Start("MainMenu");
 		SignedOut();

@@ -8,7 +8,7 @@ using Xunit;
 using NAME = PirateProperties.NAME;
 using POWER_UP = PowerUpManager.POWER_UP;
 
-/// <summary>Fighting, herding, animals, fire and power-ups (J9-J11), and the rules they rest on.</summary>
+/// <summary>Fighting, herding, animals, fire and power-ups, and the rules they rest on.</summary>
 public class FightTests
 {
 	/// <summary>
@@ -111,7 +111,7 @@ public class FightTests
 	}
 
 	[Fact]
-	public void J9AZombieBeatsAPirateWhoRisesAsAZombieAndAPiratesShotKillsOne()
+	public void AZombieBeatsAPirateWhoRisesAsAZombieAndAPiratesShotKillsOne()
 	{
 		Herd herd = Level();
 		float y = herd.Root.Zombie.transform.position.y;
@@ -137,7 +137,7 @@ public class FightTests
 	}
 
 	[Fact]
-	public void J10AnObstacleBreaksAnAnimalGivesACardAndAFireBurnsAZombieDark()
+	public void AnObstacleBreaksAnAnimalGivesACardAndAFireBurnsAZombieDark()
 	{
 		Herd herd = Level(2);
 		Cell leader = herd.Root.Zombie;
@@ -164,7 +164,7 @@ public class FightTests
 	}
 
 	[Fact]
-	public void J11SlotsShowTheirCostsAndEachPowerUpIsPaidForAndUsed()
+	public void SlotsShowTheirCostsAndEachPowerUpIsPaidForAndUsed()
 	{
 		Herd herd = Level(2, 70, POWER_UP.BOOST, POWER_UP.BERSERKER, POWER_UP.INCREASE_HORDE);
 		Assert.Equal(new string[] { "10 (yellow)", "25 (yellow)", "30 (yellow)" }, new string[] { Play.Shown("PowerUpCost0"), Play.Shown("PowerUpCost1"), Play.Shown("PowerUpCost2") });

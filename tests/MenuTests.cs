@@ -7,7 +7,7 @@ using Ixrito.Advertisements;
 using Ixrito.Language;
 using Xunit;
 
-/// <summary>The front end (J1-J5) and the rules it rests on.</summary>
+/// <summary>The front end and the rules it rests on.</summary>
 public class MenuTests : IDisposable
 {
 	/// <summary>A fresh start in a scene, with the statics the menu keeps across scenes put back.</summary>
@@ -36,7 +36,7 @@ public class MenuTests : IDisposable
 	}
 
 	[Fact]
-	public void J1SplashStoresTheVersionThenLoadsTheMenu()
+	public void SplashStoresTheVersionThenLoadsTheMenu()
 	{
 		Fresh(Scenes.SPLASH);
 		Play.Do("wait 0.5");
@@ -62,7 +62,7 @@ public class MenuTests : IDisposable
 	}
 
 	[Fact]
-	public void J2MainMenuShowsMoneyOpensTheStoreSignsInAndQuits()
+	public void MainMenuShowsMoneyOpensTheStoreSignsInAndQuits()
 	{
 		Fresh("MainMenu");
 		Play.Do("frames 1");
@@ -102,7 +102,7 @@ public class MenuTests : IDisposable
 	}
 
 	[Fact]
-	public void J3LoadoutBuysABiggerHerdAndAnAdPauseThenGoes()
+	public void LoadoutBuysABiggerHerdAndAnAdPauseThenGoes()
 	{
 		Fresh("MainMenu", 500);
 		Play.Do("frames 1\ntap StartButton\ntap NextLevelButton");
@@ -143,7 +143,7 @@ public class MenuTests : IDisposable
 	}
 
 	[Fact]
-	public void J4SkinShopBuysAffordableSkinsAndEquipsOwnedOnes()
+	public void SkinShopBuysAffordableSkinsAndEquipsOwnedOnes()
 	{
 		Fresh("MainMenu", 300);
 		Play.Do("frames 1\ntap StartButton\ntap SkinButton");
@@ -177,16 +177,16 @@ public class MenuTests : IDisposable
 	}
 
 	[Fact]
-	public void J5LabelsTakeTheCurrentLanguage()
+	public void LabelsTakeTheCurrentLanguage()
 	{
 		Fresh(null);
 		Texts.CurrentLanguage = Texts.LANGUAGE.RUSSIAN;
 		Engine.LoadSceneNow("MainMenu");
 		Play.Do("frames 1");
-		TextMesh go = Engine.Find("GoText").GetComponent<TextMesh>();
-		Assert.Equal("ИДТИ", go.text);
-		Assert.Equal(0.06f, go.characterSize);
-		Assert.Equal(0.25f, go.transform.localPosition.y, 3);
+		TextMesh goText = Engine.Find("GoText").GetComponent<TextMesh>();
+		Assert.Equal("ИДТИ", goText.text);
+		Assert.Equal(0.06f, goText.characterSize);
+		Assert.Equal(0.25f, goText.transform.localPosition.y, 3);
 	}
 
 	[Fact]

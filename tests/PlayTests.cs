@@ -6,7 +6,7 @@ using Ixrito.Animation;
 using Xunit;
 using HAZARD = Hazards.HAZARD;
 
-/// <summary>A level from its start to steering (J6-J8, J12, J13), the level editors (J18), and the rules they rest on.</summary>
+/// <summary>A level from its start to steering, the level editors, and the rules they rest on.</summary>
 public class PlayTests
 {
 	/// <summary>The level scene at a level, with the skin and herd the loadout would give, run up to the intro's start.</summary>
@@ -27,7 +27,7 @@ public class PlayTests
 	}
 
 	[Fact]
-	public void J6LevelStartShowsHintsThenLaysTheGroundWithOneZombie()
+	public void LevelStartShowsHintsThenLaysTheGroundWithOneZombie()
 	{
 		Play.Start();
 		Loadout.Skin = 0;
@@ -52,7 +52,7 @@ public class PlayTests
 	}
 
 	[Fact]
-	public void J7IntroStopsTheGroundUntilSkippedThenPlayStartsWithTheLoadoutsHerd()
+	public void IntroStopsTheGroundUntilSkippedThenPlayStartsWithTheLoadoutsHerd()
 	{
 		Play.Start();
 		PlayerPrefs.SetInt("MONEY_BLOCKS", 200);
@@ -99,7 +99,7 @@ public class PlayTests
 	}
 
 	[Fact]
-	public void J8TapAreasAndArrowsSteerTheLeaderAndTheFollowersKeepThePyramid()
+	public void TapAreasAndArrowsSteerTheLeaderAndTheFollowersKeepThePyramid()
 	{
 		Level(0, 3);
 		// Led up clear of the fights first, so that nothing else moves the herd.
@@ -126,7 +126,7 @@ public class PlayTests
 	}
 
 	[Fact]
-	public void J12DifficultyRisesAfterTheLevelsFirstDuration()
+	public void DifficultyRisesAfterTheLevelsFirstDuration()
 	{
 		Level(0);
 		Play.Do("tap SkipButton\nframes 1");
@@ -139,7 +139,7 @@ public class PlayTests
 	}
 
 	[Fact]
-	public void J13TheLeaderWalksWithTheChosenSkinsLoopingAnimation()
+	public void TheLeaderWalksWithTheChosenSkinsLoopingAnimation()
 	{
 		Play.Start();
 		Loadout.Skin = 1;
@@ -168,7 +168,7 @@ public class PlayTests
 	}
 
 	[Fact]
-	public void J18EditorsSaveAndLoadTheDataFilesAndStartTheLevel()
+	public void EditorsSaveAndLoadTheDataFilesAndStartTheLevel()
 	{
 		string assets = Path.Combine(Path.GetTempPath(), "game-assets-" + Guid.NewGuid().ToString("N"));
 		Directory.CreateDirectory(Path.Combine(assets, "Resources"));

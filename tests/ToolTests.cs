@@ -6,7 +6,7 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>The prototype, its settings screens, the tile tools and the screen helpers (J19–J23).</summary>
+/// <summary>The prototype, its settings screens, the tile tools and the screen helpers.</summary>
 public class ToolTests : System.IDisposable
 {
 	static readonly float[] GROUPS = { 0.2f, 0.26f, 0.19f, 0.15f, 0.13f, 0.05f, 0.02f };
