@@ -44,7 +44,7 @@ public class AnimatorSetter : MonoBehaviour,ILevelAnimation
         _zombieSprite.transform.parent = _zombie.transform;
 
         _zombieAnimator = _zombieSprite.GetComponentInChildren<SpriteAnimator>();
-        _zombieAnimator.Play(1, false);
+        _zombieAnimator.Play((int)SpriteAnimator.ANIMATION_STATE.ALIVE, false);
 
         _pirate5.SetBool("walk", true);
         _introAnimation.SetBool("start", true);
@@ -58,7 +58,7 @@ public class AnimatorSetter : MonoBehaviour,ILevelAnimation
     public void StopZombie()
     {
         // Needs StartAnimation to have run first, or _zombieAnimator is null.
-        _zombieAnimator.Play(0, false);
+        _zombieAnimator.Play((int)SpriteAnimator.ANIMATION_STATE.INERT, false);
     }
 
     public void StartRunning()

@@ -44,7 +44,7 @@ public class CameraAspectRatioScanner : MonoBehaviour {
 			// Converts the vertical field of view to the horizontal half-angle: half-FOV in
 			// radians, tangent scaled by aspect, then back to degrees. At 60° FOV and 16:9,
 			// tan(30°)=0.577, times 1.778 is 1.026, giving about 45.7°.
-			Angle = Mathf.Atan(AspectRatio * Mathf.Tan(FieldOfView * 3.1415926535f/360))*180/3.1415926535f;
+			Angle = Mathf.Atan(AspectRatio * Mathf.Tan(FieldOfView * Mathf.PI/360))*180/Mathf.PI;
 			_LeftBorderRotation.y = -Angle;
 			_RightBorderRotation.y = Angle;
 			// Top and bottom borders are tilted by half the vertical field of view; they get world

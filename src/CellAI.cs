@@ -56,7 +56,7 @@ public class CellAI : MonoBehaviour
     /// <summary>
     /// Group number handed to the Cell on the first frame.
     /// </summary>
-    private int                 _cellGroup = 2;
+    private int                 _cellGroup = Ixrito.CellEngine.SETTINGS.HERD_GROUP;
 
     public CellShapeList.SHAPE_SET  ShapeSet;
     #endregion
@@ -201,14 +201,11 @@ public class CellAI : MonoBehaviour
 
                     if (_animator != null)
                     { 
-                        if (_animator != null)
-                        {
-                            // Includes inactive children so the blade collider is found even while
-                            // it is switched off.
-                            _collider = _animator.GetComponentInChildren<BoxCollider>(true);
-                        }
+                        // Includes inactive children so the blade collider is found even while
+                        // it is switched off.
+                        _collider = _animator.GetComponentInChildren<BoxCollider>(true);
 
-                        _animator.Play(0, false);
+                        _animator.Play((int)SpriteAnimator.ANIMATION_STATE.INERT, false);
                     }
 
                     // May be null; Attack does nothing without it, and run-away then treats the
@@ -297,7 +294,7 @@ public class CellAI : MonoBehaviour
                         // The blade collider further down depends on this animation index.
                         if (_animator != null)
                         {
-                            _animator.Play(2, true);
+                            _animator.Play((int)SpriteAnimator.ANIMATION_STATE.ATTACK, true);
                         }
                         _attacking = true;
                         fired = true;
@@ -338,7 +335,7 @@ public class CellAI : MonoBehaviour
             {
                 // The blade collider is active only while the shoot animation plays, so it hurts
                 // only during a swing.
-                if( _animator.GetCurrentAnimationIndex() == 2 )
+                if( _animator.GetCurrentAnimationIndex() == (int)SpriteAnimator.ANIMATION_STATE.ATTACK )
                 {
                     _collider.enabled = true;
                 }
@@ -500,7 +497,7 @@ public class CellAI : MonoBehaviour
                             _timeToMove = Time.timeSinceLevelLoad + Random.Range(_stopTimeMin, _stopTimeMax);
                             if (_animator != null)
                             {
-                                _animator.Play(0, false);
+                                _animator.Play((int)SpriteAnimator.ANIMATION_STATE.INERT, false);
                             }
                             _behaviourState = BEHAVIOUR_STATE.STANDING_STILL;
                         }
@@ -518,7 +515,7 @@ public class CellAI : MonoBehaviour
                             _timeToStop = Time.timeSinceLevelLoad + Random.Range(_moveTimeMin, _moveTimeMax);
                             if (_animator != null)
                             {
-                                _animator.Play(1, false);
+                                _animator.Play((int)SpriteAnimator.ANIMATION_STATE.ALIVE, false);
                             }
                             _behaviourState = BEHAVIOUR_STATE.MOVING;
                         }
@@ -548,7 +545,7 @@ public class CellAI : MonoBehaviour
 
                                 if (_animator != null)
                                 {
-                                    _animator.Play(1);
+                                    _animator.Play((int)SpriteAnimator.ANIMATION_STATE.ALIVE);
                                 }
                                 _behaviourState = BEHAVIOUR_STATE.RUNNING_AWAY;
                             }

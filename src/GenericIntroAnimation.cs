@@ -144,7 +144,7 @@ public class GenericIntroAnimation : MonoBehaviour, ILevelAnimation {
         // Needs the sprite spawned in Start.
         Ixrito.Animation.SpriteAnimator animator = _zombieSprite.GetComponentInChildren<Ixrito.Animation.SpriteAnimator>();
         if ( animator != null ) {
-            animator.Play(0, false);
+            animator.Play((int)Ixrito.Animation.SpriteAnimator.ANIMATION_STATE.INERT, false);
         }
     }
 

@@ -63,7 +63,7 @@ public class Player : MonoBehaviour
 
  	private float _targetMass;
 
-    private int _cellGroup = 1;
+    private int _cellGroup = Ixrito.CellEngine.SETTINGS.PLAYER_GROUP;
 
 	bool _resetPos;
 	Vector3 _newPos;
@@ -101,7 +101,7 @@ public class Player : MonoBehaviour
 				if (_herd != null) 
 				{
 					_herd.OnDepthChange += OnDepthChange;
-					_herd.OnSizeChance += OnHerdSizeChanged;
+					_herd.OnSizeChange += OnHerdSizeChanged;
 				}
                 _state = STATE.INITIALIZING;
                 break;
