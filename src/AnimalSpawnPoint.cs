@@ -27,12 +27,12 @@ public class AnimalSpawnPoint : MonoBehaviour {
 		}
 
 		// Create our Animal object.
-		GameObject obj = Instantiate(Resources.Load("Prefabs/Animal"), pos, Quaternion.identity) as GameObject;
+		GameObject animal = Instantiate(Resources.Load("Prefabs/Animal"), pos, Quaternion.identity) as GameObject;
 		// The prefab needs a Cell component or this throws.
-		obj.GetComponent<Cell>().SetMass(50);
+		animal.GetComponent<Cell>().SetMass(50);
 		// Half of the animals become pigs.
 		if (UnityEngine.Random.Range(0, 2) == 0) {
-			obj.GetComponent<Cell>().SetShape(CellShapeList.SHAPE.PIG);
+			animal.GetComponent<Cell>().SetShape(CellShapeList.SHAPE.PIG);
 		}
 	}
 }

@@ -12,6 +12,6 @@ public class AttackMode : MonoBehaviour {
 		CLAW,
 		SEEK
 	}
-	public AttackMode.MODE Mode;
+	public MODE Mode;
 
 }

@@ -441,7 +441,7 @@ public class Cell : CellBase
                         _collider.enabled = false;
                     }
                     DoSplit();
-                    HidePrecentageText();
+                    HidePercentageText();
                     _cellShape.DisableShape(true);
 					
                     _cellState = STATE.SPLITTING;
@@ -530,7 +530,7 @@ public class Cell : CellBase
                 } else {
                     StopPushingUp();
                     StopPushingDown();
-                    MoveWithEnvironMent();
+                    MoveWithEnvironment();
                 }
 
                 Offset = Vector2.zero;
@@ -570,7 +570,7 @@ public class Cell : CellBase
         return split;
     }
 
-    void HidePrecentageText()
+    void HidePercentageText()
     {
         if (_percentageText != null)
         {
@@ -593,9 +593,9 @@ public class Cell : CellBase
     /// </summary>
     public string GetPercentageText()
     {
-        return string.Empty + ((_mass / _targetMass) * 100).ToString("F2") + "%";
+        return ((_mass / _targetMass) * 100).ToString("F2") + "%";
     }
-    #endregion Untiy interface
+    #endregion Unity interface
 
     #region Cell
 
@@ -691,9 +691,7 @@ public class Cell : CellBase
     /// </summary>
     private float MassToDrag(float dragFactor)
 	{
-        float _drag = 1;
-        _drag = (_mass - 1) *  dragFactor;
-        return _drag;
+        return (_mass - 1) * dragFactor;
 	}
 
 	#endregion Actions
@@ -736,7 +734,7 @@ public class Cell : CellBase
         }
     }
 
-    private void MoveWithEnvironMent()
+    private void MoveWithEnvironment()
     {
         transform.Translate(EnvironmentSettings.Speed * Time.deltaTime, 0, 0);
     }
@@ -893,8 +891,6 @@ public class Cell : CellBase
 
     private void ResetShape()
     {
-        string prefabString;
-
 		CellShapeList.SHAPE newShape;
         if (_randomShape)
         {
@@ -904,8 +900,7 @@ public class Cell : CellBase
 			newShape = _shape;
         }
 
-		prefabString = CellShapeList.ShapePrefab(newShape);
-        _cellShape.PrefabString = prefabString;
+        _cellShape.PrefabString = CellShapeList.ShapePrefab(newShape);
         _cellShape.SetShape(_randomShape, _skin);
 
 		// Skin circles other than skin 13 get no colour component, so mass no longer changes their
@@ -965,7 +960,7 @@ public class Cell : CellBase
     {
         base.PushDown();
     }
-    #endregion Actions
+    #endregion Collision
 
     #region Events
 
@@ -981,10 +976,7 @@ public class Cell : CellBase
 				{
 					_die = true;
 
-                    if (Group == SETTINGS.PLAYER_GROUP)
-                    {
-                        EffectManager.RequestSpawn(EffectManager.EFFECT.DEATH, new Vector3(5.5f, transform.position.y, transform.position.z));
-                    }
+                    EffectManager.RequestSpawn(EffectManager.EFFECT.DEATH, new Vector3(5.5f, transform.position.y, transform.position.z));
 
 				}
 			}
@@ -1071,11 +1063,11 @@ public class Cell : CellBase
         // one collider keep the first attacker found.
         if (_lastCollision == null || other != _lastCollision)
         {
-            Cell component = other.GetComponentInParent<Cell>();
-            if (component != null)
+            Cell cell = other.GetComponentInParent<Cell>();
+            if (cell != null)
             {
                 _lastCollision = other;
-                _enteringCell = component;
+                _enteringCell = cell;
             }
         }
     }

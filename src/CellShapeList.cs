@@ -208,7 +208,7 @@ public class CellShapeList
     public static SHAPE GetRandomShape(SHAPE_SET set, FUNCTION function)
     {
         SHAPE shape;
-        int randomShape;
+        int randomIndex;
         int setIndex = (int)set;
         SHAPE[] randomList;
 
@@ -220,20 +220,20 @@ public class CellShapeList
 		    case FUNCTION.HERD:		
 				{
                     randomList = _eatShapes[setIndex];
-                    randomShape = Random.Range(0, randomList.Length);
-		            shape = randomList[randomShape];
+                    randomIndex = Random.Range(0, randomList.Length);
+		            shape = randomList[randomIndex];
 				}
                 break;
             case FUNCTION.PAY:
                 randomList = _moneyShapes[setIndex];
-                randomShape = Random.Range(0, randomList.Length);
-	             shape = randomList[randomShape];
+                randomIndex = Random.Range(0, randomList.Length);
+	             shape = randomList[randomIndex];
                 break;
 		    // SPLIT, HIT and BONUS all use the splitter list.
 		    default:
                 randomList = _splitShapes[setIndex];
-                randomShape = Random.Range(0, randomList.Length);
-	             shape = randomList[randomShape];
+                randomIndex = Random.Range(0, randomList.Length);
+	             shape = randomList[randomIndex];
                 break;    
         }
 
@@ -243,10 +243,9 @@ public class CellShapeList
     //---------------------------------------------------------------------------
     public static string RandomPrefab( SHAPE_SET set, FUNCTION function )
     {
-        string  prefab = string.Empty;
         SHAPE   shape;
         int     setIndex = (int)set;
-        int     randomShape;
+        int     randomIndex;
         SHAPE[] randomList;
 
         switch( function )
@@ -256,30 +255,28 @@ public class CellShapeList
             case FUNCTION.EAT:
             {
                 randomList = _eatShapes[setIndex];
-                randomShape = Random.Range( 0, randomList.Length );
-	            shape = randomList[randomShape];
+                randomIndex = Random.Range( 0, randomList.Length );
+	            shape = randomList[randomIndex];
             }
             break;
 		
 		    case FUNCTION.NONE:			// test mode
             {
                 randomList = _eatShapes[setIndex];
-                randomShape = Random.Range( 0, randomList.Length );
-	            shape = randomList[randomShape];
+                randomIndex = Random.Range( 0, randomList.Length );
+	            shape = randomList[randomIndex];
             }
             break;
 		
             default:
             {
                 randomList = _splitShapes[setIndex];
-                randomShape = Random.Range( 0, randomList.Length );
-	            shape = randomList[randomShape];
+                randomIndex = Random.Range( 0, randomList.Length );
+	            shape = randomList[randomIndex];
             }
             break;    
         }
 
-        prefab = _prefabPath + _shapePrefab[(int)shape];
-
-        return prefab;
+        return _prefabPath + _shapePrefab[(int)shape];
     }
 }

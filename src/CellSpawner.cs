@@ -28,8 +28,8 @@ public class CellSpawner : MonoBehaviour
     // these are to speed up spawn by pre-generating random numbers
     private float               _percentageOfSplitters = 0.1f;
     /// <summary>
-    /// Each random source is read through its Value, presumably giving a number in the 0 to 1 range
-    /// after Init.
+    /// Each random source is read through its Value, a number in the 0 to 1 range once Init has
+    /// run.
     /// </summary>
     private MyRandom            _splitterOrEaterRandom = new MyRandom();
     private MyRandom            _posRandom = new MyRandom();
@@ -192,7 +192,7 @@ public class CellSpawner : MonoBehaviour
         bool        spawnSplitter;
 
         //Decide if it will be a money cube, splitter, or cell
-        bool moneyCube = (UnityEngine.Random.Range(0, 100) < 10) ? true : false;
+        bool moneyCube = UnityEngine.Random.Range(0, 100) < 10;
         spawnSplitter = _splitterOrEaterRandom.Value <= _percentageOfSplitters;
 
         if (spawnSplitter)

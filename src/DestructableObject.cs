@@ -22,7 +22,7 @@ public class DestructableObject : MonoBehaviour {
 	private float OverallRewardChance = 0.33f;
 	
 	private int[] Reward = new int[3] {2,3,5};
-	private float[] ChanceForRewaRD = new float[3] {0.65f,0.25f,0.1f};
+	private float[] ChanceForReward = new float[3] {0.65f,0.25f,0.1f};
 	
 	public EffectManager.EFFECT DestroyEffect = EffectManager.EFFECT.ROCK_HIT;
 
@@ -74,8 +74,8 @@ public class DestructableObject : MonoBehaviour {
 			float bottom = 0.0f;
 			// Cumulative roll over 0.65, 0.25, 0.1: a roll of 0.8 passes 0.65, falls under 0.9 and
 			// yields 3 coins. Overall, a coin drop happens on about a third of destructions.
-			for(int i = 0; reward == 0 && i < ChanceForRewaRD.Length; i++){
-				bottom+= ChanceForRewaRD[i];
+			for(int i = 0; reward == 0 && i < ChanceForReward.Length; i++){
+				bottom+= ChanceForReward[i];
 				if(roll < bottom){
 					reward = Reward[i];
 				}

@@ -76,7 +76,7 @@ public class EffectManager : MonoBehaviour
 		case STATE.READY:
 			for( int i = 0; i < _effects.Length; ++i )
 			{
-				_effects[ i ].HanldeSpawnRequest();
+				_effects[ i ].HandleSpawnRequest();
 			}
 			break;
 		}
@@ -149,7 +149,7 @@ public class EffectPool
 		_currentEffect = 0;
 	}
 
-	public void HanldeSpawnRequest()
+	public void HandleSpawnRequest()
 	{
 		if( _spawnRequest != null )
 		{

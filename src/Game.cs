@@ -954,21 +954,21 @@ public class Game : MonoBehaviour
 
 	private void UpdatePowerUpUI()
 	{
-		PowerUpManager.POWER_UP p;
+		PowerUpManager.POWER_UP powerUp;
 		int cost;
 
 		for( int i = 0; i < _powerUpButton.Length; ++i )
 		{
-			p = PowerUpManager.PowerUp( i );
-			if( p == PowerUpManager.POWER_UP.NONE )
+			powerUp = PowerUpManager.PowerUp( i );
+			if( powerUp == PowerUpManager.POWER_UP.NONE )
 			{
 				_powerUpButton[ i ].gameObject.SetActive( false );
 			}
 			else
 			{
 				_powerUpButton[ i ].gameObject.SetActive( true );
-				cost = PowerUpManager.Cost( p );
-				_powerUpSprite[ i ].sprite = PowerUpManager.Background( p );
+				cost = PowerUpManager.Cost( powerUp );
+				_powerUpSprite[ i ].sprite = PowerUpManager.Background( powerUp );
 
 				// Red marks a power-up the player cannot afford, yellow one they can.
 				if( MoneyBlocks.Blocks < cost )

@@ -141,7 +141,7 @@ public class GameSettings : MonoBehaviour
 		_splitters.text = (_percentageOfSplitters * 100f).ToString("F2");
 		for (int i = 0; i < _cellGroups.Length; i++)
 		{
-			_cellGroups[i].text = string.Empty + (_spawnGroup[i] * 100f).ToString("F2");
+			_cellGroups[i].text = (_spawnGroup[i] * 100f).ToString("F2");
 		}
 
 		_minSpeed.text = MinSpeed.Get().ToString();
@@ -158,18 +158,18 @@ public class GameSettings : MonoBehaviour
 	/// </summary>
 	public void OnSet(int group)
 	{
-		float val = 0;
+		float sum = 0;
 
 		for(int i = 0; i < _cellGroups.Length; i++)
 		{
 			_spawnGroup[i] = float.Parse(_cellGroups[i].text) / 100f;
-			val += _spawnGroup[i];
+			sum += _spawnGroup[i];
 		}
 
-		_total.text = (val * 100f).ToString("F2") + "%";
+		_total.text = (sum * 100f).ToString("F2") + "%";
 		// The groups are spawn weights expected to total 100%; the small tolerance absorbs float
 		// rounding, e.g. 20+26+19+15+13+5+2 = 100 shows green.
-		if (Mathf.Abs(val - 1f) >= 0.00001f)
+		if (Mathf.Abs(sum - 1f) >= 0.00001f)
 		{
 			_total.color = Color.red;
 		}

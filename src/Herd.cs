@@ -14,7 +14,7 @@ public class Herd : MonoBehaviour {
 	}
 	
 	public System.Action<int> OnDepthChange;
-	public System.Action OnSizeChance;
+	public System.Action OnSizeChange;
 	
 	private float _maxWidth = 4; //Width of middle row
 	private float _maxNodes = 30;
@@ -102,8 +102,8 @@ public class Herd : MonoBehaviour {
 			if(_nodes[i].Zombie == cell){
 				found = true;
 				_nodes[i].Zombie = null;
-				if(OnSizeChance != null){
-					OnSizeChance();	
+				if(OnSizeChange != null){
+					OnSizeChange();	
 				}
 			}			
 		}
@@ -152,8 +152,8 @@ public class Herd : MonoBehaviour {
 			}else{
 				_nodes.Add(AddNode(zombie));
 			}
-			if(OnSizeChance != null){
-				OnSizeChance();	
+			if(OnSizeChange != null){
+				OnSizeChange();	
 			}
 			
 			AdjustRootTargetPos();

@@ -142,10 +142,10 @@ public class KeepTargetInView : MonoBehaviour
     {
         float delta;
 
-        float speed = Mathf.Abs((_targetPos.y - transform.position.y)) * _speed * Time.deltaTime;
+        float step = Mathf.Abs((_targetPos.y - transform.position.y)) * _speed * Time.deltaTime;
         if (down)
         {
-            delta = -speed;
+            delta = -step;
 
             // A step that would pass a border is skipped entirely rather than clamped, so the
             // camera can rest just short of _minY or _maxY.
@@ -156,7 +156,7 @@ public class KeepTargetInView : MonoBehaviour
         }
         else
         {
-            delta = speed;
+            delta = step;
             if ((transform.position.y + delta) < _maxY)
             {
                 transform.Translate(0, delta, 0);

@@ -26,7 +26,7 @@ public class Leaderboards : MonoBehaviour {
 		}
 	}
 
-	private static int _lastReportedLeadeboard = 0;
+	private static int _lastReportedLeaderboard = 0;
 	private static int _lastReportedScore = 0;
 
 	private static Leaderboards _instance = null;
@@ -63,9 +63,9 @@ public class Leaderboards : MonoBehaviour {
 		if(success) {
 			// Marks every entry whose score equals the last one reported, so equal scores are all
 			// flagged together.
-			for(int i = 0; i < Leaderboards._localScores[Leaderboards._lastReportedLeadeboard].Count; ++i) {
-				if(Leaderboards._localScores[Leaderboards._lastReportedLeadeboard][i].Score == Leaderboards._lastReportedScore) {
-					Leaderboards._localScores[Leaderboards._lastReportedLeadeboard][i].Reported = true;
+			for(int i = 0; i < Leaderboards._localScores[Leaderboards._lastReportedLeaderboard].Count; ++i) {
+				if(Leaderboards._localScores[Leaderboards._lastReportedLeaderboard][i].Score == Leaderboards._lastReportedScore) {
+					Leaderboards._localScores[Leaderboards._lastReportedLeaderboard][i].Reported = true;
 				}
 			}
 		}
@@ -108,7 +108,7 @@ public class Leaderboards : MonoBehaviour {
 			// Only one report is tracked at a time; a second submit before the callback overwrites
 			// these fields.
 			_lastReportedScore = (int)score;
-			_lastReportedLeadeboard = leaderboard;
+			_lastReportedLeaderboard = leaderboard;
 			GooglePlayGames.PlayGamesPlatform.Instance.ReportScore(score, _androidLeaderboardID[leaderboard], ScoreReported);
 		}
 	}

@@ -110,17 +110,17 @@ public class LevelManager {
 	}
 
 	public static void UnlockNextLevel () {
-		int range = _currentLevel + 1;
+		int nextLevel = _currentLevel + 1;
 		// Unlocking also moves the saved current level forward to the new one.
-		PlayerPrefs.SetInt(KEY_CURRENT_LEVEL, range);
-		// With no stored highest the default is range itself, so the first unlock always writes
+		PlayerPrefs.SetInt(KEY_CURRENT_LEVEL, nextLevel);
+		// With no stored highest the default is nextLevel itself, so the first unlock always writes
 		// it.
-		int highest = PlayerPrefs.GetInt(KEY_HIGHEST_LEVEL, range);
-		if (range >= highest) {
-			PlayerPrefs.SetInt(KEY_HIGHEST_LEVEL, range);
+		int highest = PlayerPrefs.GetInt(KEY_HIGHEST_LEVEL, nextLevel);
+		if (nextLevel >= highest) {
+			PlayerPrefs.SetInt(KEY_HIGHEST_LEVEL, nextLevel);
 		}
 		Analytics.CustomEvent("unlock.level",
-			new Dictionary<string, object> { { "level", range } } );
+			new Dictionary<string, object> { { "level", nextLevel } } );
 	}
 
 	public static int GetHighestLevel () {
@@ -156,7 +156,6 @@ public class LevelManager {
 
 	public static void SelectPreviousLevel () {
 		int current = CurrentLevel();
-		int highest = GetHighestLevel();
 		if (current > 0) {
 			SetLevel(current - 1);
 		}

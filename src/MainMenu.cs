@@ -499,10 +499,10 @@ public class MainMenu : MonoBehaviour
 	/// <summary>
 	/// The value is a SkinButton.SkinIndex, used as an index into the skin tables.
 	/// </summary>
-	public void OnCell(int cellType)
+	public void OnCell(int skinIndex)
 	{
 		_cell = true;
-		_skin = cellType;
+		_skin = skinIndex;
 	}
 
 	public void OnYes()
@@ -525,7 +525,7 @@ public class MainMenu : MonoBehaviour
 		_showGoldOffer = true;
 	}
 
-    void OnBlocksChanged(int amount)
+    void OnBlocksChanged(int blocks)
     {
 		_money.SetNumber(MoneyBlocks.Blocks);
     }

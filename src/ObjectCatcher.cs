@@ -41,7 +41,7 @@ public class ObjectCatcher : MonoBehaviour
 
 	private float _timeForNextThrow;
 
-    private List<Vector3> _trhowRequests = new List<Vector3>();
+    private List<Vector3> _throwRequests = new List<Vector3>();
 
 
     protected void Update()
@@ -65,14 +65,14 @@ public class ObjectCatcher : MonoBehaviour
             case STATE.READY:
 				// Only one request is served per frame and only once the delay has passed;
 				// requests stay queued in order.
-				if (_trhowRequests.Count > 0 && Time.timeSinceLevelLoad >= _timeForNextThrow) 
+				if (_throwRequests.Count > 0 && Time.timeSinceLevelLoad >= _timeForNextThrow) 
 				{
 					if (SoundEffect != -1)
 					{
 						SoundManager.PlaySound(SoundEffect);
 					}
-                    SpawnObject(_trhowRequests[0]);
-                    _trhowRequests.RemoveAt(0);
+                    SpawnObject(_throwRequests[0]);
+                    _throwRequests.RemoveAt(0);
 					_timeForNextThrow = Time.timeSinceLevelLoad + _throwDelay;
                 }
                 break;
@@ -86,16 +86,16 @@ public class ObjectCatcher : MonoBehaviour
     {
         // World position to screen point on the world camera, then back to world at the UI depth,
         // so the object appears over the same spot.
-        Vector3 worldPos = WorldCamera.WorldToScreenPoint(startPos);
-        worldPos.z = Mathf.Abs(_cameraDistance);
-        startPos = UICamera.ScreenToWorldPoint(worldPos);
+        Vector3 screenPos = WorldCamera.WorldToScreenPoint(startPos);
+        screenPos.z = Mathf.Abs(_cameraDistance);
+        startPos = UICamera.ScreenToWorldPoint(screenPos);
 
         GameObject missile = Instantiate(Prefab, startPos, Quaternion.identity) as GameObject;
         if (missile != null)
         {
-            ThrowObject obj = missile.GetComponent<ThrowObject>();
-            obj.OnArrived += Arrived;
-            obj.Go(startPos, Target.position);
+            ThrowObject thrown = missile.GetComponent<ThrowObject>();
+            thrown.OnArrived += Arrived;
+            thrown.Go(startPos, Target.position);
         }
     }
 
@@ -106,7 +106,7 @@ public class ObjectCatcher : MonoBehaviour
     {
         for (int i = 0; i < amount; i++)
         {
-            _trhowRequests.Add(pos);
+            _throwRequests.Add(pos);
         }
     }
 

@@ -8,7 +8,7 @@ public class Points : MonoBehaviour
     public TextMesh Text;
     public TextMesh Shadow;
 
-    private Vector3 _pos = Vector3.zero;
+    private Vector3 _step = Vector3.zero;
 
     public void SetScore(int score)
     {
@@ -20,8 +20,8 @@ public class Points : MonoBehaviour
 	// Update is called once per frame
 	void Update () 
 	{
-        _pos.y = 1.0f * Time.deltaTime;
-        _pos.x = 1.0f * Time.deltaTime;
-	    transform.position += _pos;
+        _step.y = 1.0f * Time.deltaTime;
+        _step.x = 1.0f * Time.deltaTime;
+	    transform.position += _step;
 	}
 }

@@ -96,6 +96,6 @@ public class ScoreStore
         int minutes = (int)((time / 60) % 60);
 
         // Adds a leading zero for seconds under 10.
-        return "" + hours.ToString("d2") + ":" + minutes.ToString("d2") + (seconds < 10 ? ":0" : ":") + seconds.ToString("F2");
+        return hours.ToString("d2") + ":" + minutes.ToString("d2") + (seconds < 10 ? ":0" : ":") + seconds.ToString("F2");
     }
 }

@@ -25,7 +25,7 @@ public class SkinButton : MonoBehaviour
 		// The serialized Touch is replaced by the one on this GameObject, so the button must sit
 		// on the same object.
 		_button = GetComponent<Touch>();
-		_button.OnUp += OnDown;
+		_button.OnUp += OnButtonUp;
 	}
 
 	void Update ()
@@ -33,7 +33,7 @@ public class SkinButton : MonoBehaviour
 
 	}
 
-	void OnDown(int buttonId)
+	void OnButtonUp(int buttonId)
 	{
 		if (OnClick != null)
 			OnClick(SkinIndex);

@@ -38,7 +38,7 @@ public class SkinLocker
         for (int i = 1; i < Unlocked.Length; i++ )
         {
             // A skin with cost 0 counts as unlocked even if nothing is saved.
-            Unlocked[i] = PlayerPrefs.GetInt("SKIN_UNLOCKED_" + i, 0) == 1 ? true : false || Skins.Skins[i].Cost == 0;
+            Unlocked[i] = PlayerPrefs.GetInt("SKIN_UNLOCKED_" + i, 0) == 1 || Skins.Skins[i].Cost == 0;
         }
     }
 

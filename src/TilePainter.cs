@@ -21,18 +21,18 @@ public class TilePainter : MonoBehaviour
 
     private void InitPallet()
     {
-        GameObject game;
+        GameObject tile;
         int x = 0;
         int y = 0;
         _sprites = new SpriteRenderer[Tiles.Tiles.Length];
         for (int i = 0; i < Tiles.Tiles.Length; i++)
         {
-            game = new GameObject();
-            _sprites[i] = game.AddComponent<SpriteRenderer>();
+            tile = new GameObject();
+            _sprites[i] = tile.AddComponent<SpriteRenderer>();
             _sprites[i].sprite = Tiles.Tiles[i];
-            game.transform.parent = transform;
-            game.transform.position = new Vector3(x * 0.7f, -y * 0.7f, 0);
-            game.name = "Sprite" + i;
+            tile.transform.parent = transform;
+            tile.transform.position = new Vector3(x * 0.7f, -y * 0.7f, 0);
+            tile.name = "Sprite" + i;
             x++;
             // Rows of 16 tiles spaced 0.7 units apart, e.g. tile 17 goes to column 1 of row 1.
             if (x >= 16)
