@@ -23,12 +23,6 @@ namespace UnityEngine
 			}
 		}
 
-		public float orthographicSize
-		{
-			get { return _orthographicSize; }
-			set { _orthographicSize = value; }
-		}
-
 		public float fieldOfView { get { return _fieldOfView; } }
 
 		public float aspect { get { return (float)Screen.width / Screen.height; } }

@@ -101,13 +101,6 @@ namespace GooglePlayGames.BasicApi.Nearby
 	}
 }
 
-namespace GooglePlayGames.Native
-{
-	internal class NativeClient
-	{
-	}
-}
-
 namespace GooglePlayGames.Native.PInvoke
 {
 	public class PlatformConfiguration

@@ -58,17 +58,7 @@ namespace UnityEngine
 			return _now.Contains(key) && !_before.Contains(key);
 		}
 
-		public static bool GetKeyUp(KeyCode key)
-		{
-			return !_now.Contains(key) && _before.Contains(key);
-		}
-
 		public static Vector3 mousePosition { get { return _mousePosition; } }
-
-		public static bool GetMouseButton(int button)
-		{
-			return button == 0 && _mouseNow;
-		}
 
 		public static bool GetMouseButtonDown(int button)
 		{
